@@ -1,0 +1,6 @@
+namespace DALDAREX.MobileViewer.Shared.Features.Cameras
+{
+    public class CameraListViewModel
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using Envoc.Core.Common.Commands;
+using DALDAREX.Viewer.Common.Features.Support;
+using DALDAREX.Viewer.Mobile.Shared.Extensions;
+using DALDAREX.Viewer.Mobile.Shared.Network;
+
+namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
+{
+    /// <summary>
+    /// Posts a support ticket to the API and blocks until the callback has filled in the result.
+    /// </summary>
+    public class SubmitSupportTicketCommandHandler : ICommandHandler<SubmitSupportTicketCommand>
+    {
+        private readonly IApiService apiService;
+
+        public SubmitSupportTicketCommandHandler(IWebApiService apiService)
+        {
+            this.apiService = apiService;
+
+        }
+
+        public CommandResultBase Execute(SubmitSupportTicketCommand command)
+        {
+            var response = new CommandResultBase<bool>();
+
+            // Wait() blocks the calling thread, so Execute returns only after the post has
+            // completed.
+            apiService.Post<ApiResult<bool>>(
+                 $"email/support",
+                 new
+                 {
+                     command.Preschool,
+                     command.TicketReason,
+                     command.Email,
+                     command.Name
+                 },
+                 result =>
+                 {
+                     // The response stays an empty result unless this callback runs.
+                     response = result.AsResult();
+                 }).Wait();
+            return response;
+        }
+    }
+}

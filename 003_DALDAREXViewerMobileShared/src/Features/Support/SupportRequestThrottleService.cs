@@ -1,0 +1,78 @@
+using System;
+using DALDAREX.Viewer.Mobile.Shared.PlatformServices;
+
+namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
+{
+    /// <summary>
+    /// Limits each request type to one send per calendar day by storing the date of the last send
+    /// under a key for that type.
+    /// </summary>
+    public class SupportRequestThrottleService : ISupportRequestThrottleService
+    {
+        private readonly IKeyValueStorageService storageService;
+
+        public SupportRequestThrottleService(IKeyValueStorageService storageService)
+        {
+            this.storageService = storageService;
+        }
+
+        /// <summary>
+        /// Returns true for a first send, or when the stored date is before today. A true result
+        /// stores today's date, so calling this counts as the send.
+        /// </summary>
+        public bool CanSendRequest(SupportRequestType supportRequestType)
+        {
+            string reqType = string.Empty;
+
+            switch (supportRequestType)
+            {
+                case SupportRequestType.SupportTicket:
+                    reqType = "LastSupportTicketSubmission";
+                    break;
+                case SupportRequestType.RoomRequest:
+                    reqType = "LastRoomRequestSubmission";
+                    break;
+            }
+
+            var state = storageService.GetByKey(reqType);
+            if (string.IsNullOrEmpty(state))
+            {
+                // The short date format follows the current culture, so parsing it below depends
+                // on the culture staying the same.
+                state = DateTime.Now.ToString("d");
+                storageService.Store(reqType, state);
+                return true;
+            }
+
+            var storedDate = DateTime.Parse(state);
+            // Compares dates only, so a request at 23:59 allows another one at 00:00.
+            var isNextDay = storedDate.Date < DateTime.Now.Date;
+            if (isNextDay)
+            {
+                state = DateTime.Now.ToString("d");
+                storageService.Store(reqType, state);
+            }
+            return isNextDay;
+        }
+
+        /// <summary>
+        /// Deletes the stored date, so the next CanSendRequest for this type returns true.
+        /// </summary>
+        public void ResetThrottle(SupportRequestType supportRequestType)
+        {
+            string reqType = string.Empty;
+
+            switch (supportRequestType)
+            {
+                case SupportRequestType.SupportTicket:
+                    reqType = "LastSupportTicketSubmission";
+                    break;
+                case SupportRequestType.RoomRequest:
+                    reqType = "LastRoomRequestSubmission";
+                    break;
+            }
+
+            storageService.Delete(reqType);
+        }
+    }
+}
