@@ -44,7 +44,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Network
         }
 
         #region Rest
-        public Task Get<TResult>(string endpoint, Action<TResult> successAction = null, CancellationToken cancellationToken = default(CancellationToken), Parameter[] parameters = null)
+        public Task Get<TResult>(string endpoint, Action<TResult> successAction = null, CancellationToken cancellationToken = default(CancellationToken), params Parameter[] parameters)
         {
             return MakeRequest<TResult>(endpoint, Method.GET, null, successAction, cancellationToken, parameters);
         }

@@ -14,7 +14,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Network
         Task Get<TResult>(string endpoint,
             Action<TResult> successAction = null,
             CancellationToken cancellationToken = default,
-            Parameter[] parameters = null);
+            params Parameter[] parameters);
 
         Task Post(string endpoint,
             object data,

@@ -6,6 +6,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.PlatformServices
 {
     /// <summary>
     /// Platform-neutral alert API so shared code needs no Xamarin.Forms page.
+    /// Platform alert contract; the cancel button defaults to "OK".
     /// </summary>
     public interface IAlertView
     {

@@ -1,14 +1,5 @@
 namespace DALDAREX.Viewer.Mobile.Shared.PlatformServices
 {
-    public enum FingerprintAuthenticationResultStatus
-    {
-        Succeeded,
-        Canceled,
-        FallbackRequested,
-        TooManyAttempts,
-        Failed
-    }
-
     public class BiometricAuthenticationResult
     {
         /// <summary>

@@ -28,11 +28,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Cameras
 						cameras = response.Result.Cameras;
 					}
 				}, default(CancellationToken),
-				new Parameter {
-					Name = "UserId",
-					Type = ParameterType.GetOrPost,
-					Value = request.UserId
-				}).Wait();
+				new Parameter("UserId", request.UserId, ParameterType.GetOrPost)).Wait();
 
 			return cameras; 
 		}

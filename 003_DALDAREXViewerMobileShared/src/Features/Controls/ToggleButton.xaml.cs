@@ -1,12 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Envoc.Core.Shared.BarCode;
-using DALDAREX.Viewer.Mobile.Shared.Features.Terminal.PinCode;
-using DALDAREX.Viewer.Mobile.Shared.Features.Terminal.Scan;
-using DALDAREX.Viewer.Mobile.Shared.Features.Terminal.Welcome;
-using DALDAREX.Viewer.Mobile.Shared.Models.Interfaces;
-using DALDAREX.Viewer.Mobile.Shared.Services.Interfaces;
-using DALDAREX.Viewer.Mobile.Shared.Services.Providers.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

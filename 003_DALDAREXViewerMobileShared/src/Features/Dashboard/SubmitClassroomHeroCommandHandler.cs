@@ -1,4 +1,4 @@
-using Torvevik.Core.Common.Commands;
+using Envoc.Core.Common.Commands;
 using DALDAREX.Viewer.Common.Features.ClassroomHero;
 using DALDAREX.Viewer.Mobile.Shared.Network;
 

@@ -9,7 +9,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Navigation
         public BaseContentPage()
         {
             // An empty title shows only the arrow on the back button of the next page pushed.
-            NavigationPage.SetBackButtonTitle(this, "");
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
             // Keeps content clear of the notch and home indicator on iOS.
             this.On<iOS>().SetUseSafeArea(true);
         }

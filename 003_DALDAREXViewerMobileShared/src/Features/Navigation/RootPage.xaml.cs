@@ -1,5 +1,4 @@
 using DALDAREX.Viewer.Common.Features.MobileConfiguration;
-using DALDAREX.Viewer.Mobile.Shared.Features.Announcements;
 using DALDAREX.Viewer.Mobile.Shared.Features.Authentication;
 using DALDAREX.Viewer.Mobile.Shared.Features.Dashboard;
 using DALDAREX.Viewer.Mobile.Shared.Features.MobileConfiguration;

@@ -23,7 +23,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 
             // The client id is sent as the centerId parameter.
             var parameters = new Parameter[] {
-                    new Parameter { Name = "centerId", Value = request.ClientId, Type = ParameterType.GetOrPost }
+                    new Parameter("centerId", request.ClientId, ParameterType.GetOrPost)
             };
 
             var optionItems = new List<OptionItem>();

@@ -56,7 +56,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
         public void SetRegistration(RegisterUserCommand registration, int bubbleCount)
         {
             viewModel.RegisterUserCommand = registration;
-            viewModel.IsRelativeRegistration = registration.UserType == RegisterUserType.Family;
+            viewModel.IsRelativeRegistration = registration.UserType == RegisterUserType.Relative;
             viewModel.BubbleCount = bubbleCount;
         }
 

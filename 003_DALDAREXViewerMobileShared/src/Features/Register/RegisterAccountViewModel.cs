@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using AutoMapper;
-using Torvevik.Core.Common.Extensions;
+using Envoc.Core.Common.Extensions;
 using DALDAREX.Viewer.Common.Features.Registration;
 using DALDAREX.Viewer.Mobile.Shared.Extensions;
 using DALDAREX.Viewer.Mobile.Shared.Features.Register.Registration;

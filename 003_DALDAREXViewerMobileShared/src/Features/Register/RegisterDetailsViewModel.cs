@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using AutoMapper;
-using Torvevik.Core.Common.Extensions;
+using Envoc.Core.Common.Extensions;
 using DALDAREX.Viewer.Common.Features.Options;
 using DALDAREX.Viewer.Common.Features.Registration;
 using DALDAREX.Viewer.Mobile.Shared.Extensions;

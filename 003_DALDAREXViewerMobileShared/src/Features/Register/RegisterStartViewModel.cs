@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using AutoMapper;
-using Torvevik.Core.Common.Extensions;
+using Envoc.Core.Common.Extensions;
 using DALDAREX.Viewer.Common.Features.Registration;
 using DALDAREX.Viewer.Mobile.Shared.Features.Controls;
 using DALDAREX.Viewer.Mobile.Shared.Features.Register.Validation;

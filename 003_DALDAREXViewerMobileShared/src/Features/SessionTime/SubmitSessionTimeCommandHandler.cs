@@ -22,7 +22,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.SessionTime
             // Blocks until the post completes. The callback stores the result in the saved user
             // state and then re-syncs config. So both have finished before this returns an empty
             // string.
-            this.apiService.Post("SessionTime", command, response =>
+            this.apiService.Post<string>("SessionTime", command, response =>
             {
                 var currentUserState = App.CurrentUserState;
                 currentUserState.LastSessionResult = response;

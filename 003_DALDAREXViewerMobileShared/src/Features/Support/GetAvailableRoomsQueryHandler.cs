@@ -28,18 +28,8 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             // string.
             Parameter[] parameters =
             {
-                new Parameter()
-                {
-                    Name = "Username",
-                    Type = ParameterType.GetOrPost,
-                    Value = request.UserName
-                },
-                new Parameter()
-                {
-                    Name = "FacilityName",
-                    Type = ParameterType.GetOrPost,
-                    Value = request.FacilityName
-                }
+                new Parameter("Username", request.UserName, ParameterType.GetOrPost),
+                new Parameter("FacilityName", request.FacilityName, ParameterType.GetOrPost)
             };
             apiService.Get<List<AvailableRoom>>("AvailableRooms", response =>
             {

@@ -30,12 +30,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register.Options
                     territories = response.Result;
                 }
             }, default(CancellationToken),
-            new Parameter
-            {
-                Name = "country",
-                Value = request.Country,
-                Type = ParameterType.QueryString
-            }).Wait();
+            new Parameter("country", request.Country, ParameterType.QueryString)).Wait();
 
             return territories;
         }
