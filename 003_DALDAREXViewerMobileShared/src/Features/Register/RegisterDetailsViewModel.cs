@@ -11,6 +11,7 @@ using DALDAREX.Viewer.Mobile.Shared.Features.Validation;
 using DALDAREX.Viewer.Mobile.Shared.Helpers;
 using DALDAREX.Viewer.Mobile.Shared.Mediator;
 using Xamarin.Forms;
+using MvvmHelpers;
 
 namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 {

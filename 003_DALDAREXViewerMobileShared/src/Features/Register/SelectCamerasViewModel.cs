@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using MvvmHelpers;
 
 namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 {

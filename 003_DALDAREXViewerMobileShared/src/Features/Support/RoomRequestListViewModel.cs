@@ -12,6 +12,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DALDAREX.Viewer.Mobile.Shared.Extensions;
 using Xamarin.Forms;
+using MvvmHelpers;
 
 namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
 {
