@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 {
-	[XamlFilePath("Features/Register/SelectCamerasPage.xaml")]
 	public partial class SelectCamerasPage : BaseContentPage
 	{
 		private readonly SelectCamerasViewModel viewModel;
