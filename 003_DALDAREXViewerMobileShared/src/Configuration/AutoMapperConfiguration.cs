@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using AutoMapper;
 using DALDAREX.Viewer.Common.Features.Authentication;
 using DALDAREX.Viewer.Common.Features.Clients;
@@ -18,6 +20,10 @@ namespace DALDAREX.Viewer.Mobile.Shared.Configuration
             // This sets the static Mapper, so it must run before any Mapper.Map call.
             Mapper.Initialize(config =>
             {
+                // AutoMapper 8 also scans Enumerable's non-public helpers, and on .NET 7 and later
+                // some of them have constraints it cannot close over, so only the public ones stay.
+                ((List<MethodInfo>)typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(config)).RemoveAll(x => !x.IsPublic);
+
                 config.CreateMap<RegisterStartViewModel, RegisterUserCommand>();
 
                 config.CreateMap<RegisterDetailsViewModel, RegisterUserCommand>();
