@@ -28,14 +28,6 @@ namespace Xamarin.Forms
         }
     }
 
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class ExportCellAttribute : HandlerAttribute
-    {
-        public ExportCellAttribute(Type handler, Type target) : base(handler, target)
-        {
-        }
-    }
-
     public static class Forms
     {
         public static global::Android.Content.Context Context { get; private set; }
@@ -50,7 +42,7 @@ namespace Xamarin.Forms
             Device.SetIdiom(TargetIdiom.Phone);
             if (!IsInitialized)
             {
-                Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportCellAttribute) });
+                Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             }
             IsInitialized = true;
         }

@@ -10,6 +10,8 @@ using AvailableCamerasViewXF = DALDAREX.Viewer.Mobile.Shared.Features.Cameras.Av
 using DALDAREX.Viewer.Mobile.Shared.Configuration;
 using DALDAREX.Viewer.Mobile.Shared;
 
+[assembly: ExportRenderer(typeof(AvailableCamerasViewXF), typeof(DALDAREX.Viewer.Mobile.Droid.Features.Cameras.AvailableCamerasRenderer))]
+
 namespace DALDAREX.Viewer.Mobile.Droid.Features.Cameras
 {
 	/// <summary>

@@ -41,6 +41,8 @@ using RelativeLayout = Android.Widget.RelativeLayout;
 using Uri = Android.Net.Uri;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(VideoPlayerPageContentView), typeof(DALDAREX.Viewer.Mobile.Droid.Features.Video.VideoPlayerPageContentViewRenderer))]
+
 namespace DALDAREX.Viewer.Mobile.Droid.Features.Video
 {
     public class VideoPlayerPageContentViewRenderer : ViewRenderer<VideoPlayerPageContentView, View>

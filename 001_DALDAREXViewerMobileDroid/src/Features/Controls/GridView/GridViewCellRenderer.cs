@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(DALDAREX.Viewer.Mobile.Shared.Features.Controls.RoomRequestViewCell), typeof(DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView.GridViewCellRenderer))]
+
 namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 {
 	/// <summary>

@@ -15,6 +15,8 @@ using Xamarin.Forms.Platform.Android;
 using Java.Lang;
 using System.Collections;
 
+[assembly: ExportRenderer(typeof(DALDAREX.Viewer.Mobile.Shared.Features.Controls.GridView), typeof(DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView.GridViewRenderer))]
+
 namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 {
     /// <summary>
@@ -36,7 +38,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 		/// </summary>
 		GridDataSource DataSource => dataSource ?? (dataSource = new GridDataSource(GetCell, RowsInSection));
 
-		protected override void OnConfigurationChanged(Configuration newConfig)
+		protected override void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
 		{
 			base.OnConfigurationChanged(newConfig);
 
