@@ -33,9 +33,7 @@ namespace Android.App
     public class ActionBar : Java.Lang.Object
     {
         public bool IsShowing { get; private set; } = true;
-
         public void Hide() => IsShowing = false;
-
         public void Show() => IsShowing = true;
     }
 
@@ -62,16 +60,7 @@ namespace Android.App
 
     public class Activity : Context
     {
-        public enum LifecycleStage
-        {
-            Initialized,
-            Created,
-            Started,
-            Resumed,
-            Paused,
-            Stopped,
-            Destroyed
-        }
+        public enum LifecycleStage { Initialized, Created, Started, Resumed, Paused, Stopped, Destroyed }
 
         public interface IScreenCaptureCallback
         {
@@ -82,15 +71,10 @@ namespace Android.App
         ScreenOrientation requestedOrientation = ScreenOrientation.Unspecified;
 
         public static Activity Current { get; private set; }
-
         public LifecycleStage Stage { get; private set; }
-
         public Window Window { get; } = new Window();
-
         public ActionBar ActionBar { get; } = new ActionBar();
-
         public View ContentView { get; private set; }
-
         public bool IsFinishing { get; private set; }
 
         // Which way the phone is held; the screen follows it unless RequestedOrientation locks it.
@@ -120,10 +104,7 @@ namespace Android.App
             LayoutContent();
         }
 
-        public void RegisterScreenCaptureCallback(IExecutor executor, IScreenCaptureCallback callback)
-        {
-            captureCallbacks.Add((executor, callback));
-        }
+        public void RegisterScreenCaptureCallback(IExecutor executor, IScreenCaptureCallback callback) => captureCallbacks.Add((executor, callback));
 
         public void UnregisterScreenCaptureCallback(IScreenCaptureCallback callback)
         {
@@ -154,37 +135,14 @@ namespace Android.App
             });
         }
 
-        protected virtual void OnCreate(Bundle savedInstanceState)
-        {
-        }
-
-        protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnRestart()
-        {
-        }
-
-        protected virtual void OnResume()
-        {
-        }
-
-        protected virtual void OnPause()
-        {
-        }
-
-        protected virtual void OnStop()
-        {
-        }
-
-        protected virtual void OnDestroy()
-        {
-        }
-
-        public virtual void OnConfigurationChanged(Configuration newConfig)
-        {
-        }
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnStart() { }
+        protected virtual void OnRestart() { }
+        protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnStop() { }
+        protected virtual void OnDestroy() { }
+        public virtual void OnConfigurationChanged(Configuration newConfig) { }
 
         // What the OS does to the activity. Each call runs on the main loop and returns when done.
         public void Launch(Bundle savedInstanceState = null) => MainLoop.Invoke(() =>
@@ -195,13 +153,9 @@ namespace Android.App
         });
 
         public void PerformCreate(Bundle savedInstanceState = null) => MainLoop.Invoke(() => DoCreate(savedInstanceState));
-
         public void PerformStart() => MainLoop.Invoke(DoStart);
-
         public void PerformResume() => MainLoop.Invoke(DoResume);
-
         public void PerformPause() => MainLoop.Invoke(DoPause);
-
         public void PerformStop() => MainLoop.Invoke(DoStop);
 
         // Home button or another app: pause and stop. Back to the app: restart, start and resume.
@@ -364,17 +318,9 @@ namespace Android.App
 
 namespace Android.Content
 {
-    public enum FileCreationMode
-    {
-        Private = 0
-    }
+    public enum FileCreationMode { Private = 0 }
 
-    public enum DialogButtonType
-    {
-        Neutral = -3,
-        Negative = -2,
-        Positive = -1
-    }
+    public enum DialogButtonType { Neutral = -3, Negative = -2, Positive = -1 }
 
     public interface IDialogInterface
     {
@@ -421,22 +367,16 @@ namespace Android.Content
         });
 
         public virtual string PackageName => ManifestPackage.Value;
-
         public virtual Resources Resources => Resources.System;
-
         public virtual Context ApplicationContext => this;
-
         public virtual IExecutor MainExecutor => MainLoopExecutor.Instance;
-
         public virtual Java.Lang.Object GetSystemService(string name) => name == BiometricService ? new BiometricManager() : null;
-
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferencesFile.Open(name);
     }
 
     sealed class MainLoopExecutor : Java.Lang.Object, IExecutor
     {
         public static readonly MainLoopExecutor Instance = new MainLoopExecutor();
-
         public void Execute(Java.Lang.IRunnable command) => MainLoop.Post(command.Run);
     }
 
@@ -467,19 +407,12 @@ namespace Android.Content
         }
 
         public IDictionary<string, object> All => Read().ToDictionary(p => p.Key, p => (object)p.Value);
-
         public bool Contains(string key) => Read().ContainsKey(key);
-
         public string GetString(string key, string defValue) => Read().TryGetValue(key, out var value) ? value : defValue;
-
         public ISharedPreferencesEditor Edit() => this;
-
         public ISharedPreferencesEditor PutString(string key, string value) => Add(v => v[key] = value);
-
         public ISharedPreferencesEditor Remove(string key) => Add(v => v.Remove(key));
-
         public ISharedPreferencesEditor Clear() => Add(v => v.Clear());
-
         public void Apply() => Commit();
 
         public bool Commit()
@@ -516,19 +449,11 @@ namespace Android.Content
 
 namespace Android.Content.Res
 {
-    public enum Orientation
-    {
-        Undefined = 0,
-        Portrait = 1,
-        Landscape = 2,
-        Square = 3
-    }
+    public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2, Square = 3 }
 
     public class Configuration : Java.Lang.Object
     {
-        public Configuration()
-        {
-        }
+        public Configuration() { }
 
         public Configuration(Configuration other)
         {
@@ -539,11 +464,8 @@ namespace Android.Content.Res
         }
 
         public Orientation Orientation { get; set; }
-
         public int ScreenWidthDp { get; set; }
-
         public int ScreenHeightDp { get; set; }
-
         public int DensityDpi { get; set; }
     }
 
@@ -558,7 +480,6 @@ namespace Android.Content.Res
         }
 
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
-
         public Configuration Configuration { get; private set; }
 
         internal Configuration ApplyOrientation(Orientation orientation)
@@ -579,46 +500,17 @@ namespace Android.Content.Res
 
         public sealed class NotFoundException : global::System.Exception
         {
-            public NotFoundException(string message) : base(message)
-            {
-            }
+            public NotFoundException(string message) : base(message) { }
         }
     }
 }
 
 namespace Android.Content.PM
 {
-    public enum ScreenOrientation
-    {
-        Unspecified = -1,
-        Landscape = 0,
-        Portrait = 1,
-        User = 2,
-        Behind = 3,
-        Sensor = 4,
-        Nosensor = 5,
-        SensorLandscape = 6,
-        SensorPortrait = 7,
-        ReverseLandscape = 8,
-        ReversePortrait = 9,
-        FullSensor = 10,
-        UserLandscape = 11,
-        UserPortrait = 12,
-        FullUser = 13,
-        Locked = 14
-    }
+    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5, SensorLandscape = 6, SensorPortrait = 7, ReverseLandscape = 8, ReversePortrait = 9, FullSensor = 10, UserLandscape = 11, UserPortrait = 12, FullUser = 13, Locked = 14 }
 
     [Flags]
-    public enum ConfigChanges
-    {
-        Keyboard = 16,
-        KeyboardHidden = 32,
-        Orientation = 128,
-        ScreenLayout = 256,
-        UiMode = 512,
-        ScreenSize = 1024,
-        SmallestScreenSize = 2048
-    }
+    public enum ConfigChanges { Keyboard = 16, KeyboardHidden = 32, Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048 }
 }
 
 namespace Android.Preferences
@@ -631,14 +523,11 @@ namespace Android.Preferences
 
 namespace Android.OS
 {
-    public class Bundle : Java.Lang.Object
-    {
-    }
+    public class Bundle : Java.Lang.Object { }
 
     public class CancellationSignal : Java.Lang.Object
     {
         public bool IsCanceled { get; private set; }
-
         public event EventHandler CancelEvent;
 
         public void Cancel()
@@ -655,20 +544,14 @@ namespace Android.OS
 
 namespace Android.Util
 {
-    public interface IAttributeSet
-    {
-    }
+    public interface IAttributeSet { }
 
     public class DisplayMetrics : Java.Lang.Object
     {
         public int WidthPixels { get; set; } = 1080;
-
         public int HeightPixels { get; set; } = 1920;
-
         public float Density { get; set; } = 3f;
-
         public int DensityDpi { get; set; } = 480;
-
         public float ScaledDensity { get; set; } = 3f;
     }
 }
@@ -694,7 +577,6 @@ namespace Android.Net
         }
 
         public static Uri Parse(string uriString) => new Uri(uriString ?? throw new ArgumentNullException(nameof(uriString)));
-
         public override string ToString() => text;
     }
 }

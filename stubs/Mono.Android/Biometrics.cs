@@ -10,51 +10,22 @@ using Xamarin.Forms.Platform.Android;
 
 namespace Android.Hardware.Biometrics
 {
-    public enum BiometricCode
-    {
-        Success = 0,
-        ErrorHwUnavailable = 1,
-        ErrorNoneEnrolled = 11,
-        ErrorNoHardware = 12
-    }
+    public enum BiometricCode { Success = 0, ErrorHwUnavailable = 1, ErrorNoneEnrolled = 11, ErrorNoHardware = 12 }
 
-    public enum BiometricErrorCode
-    {
-        HwUnavailable = 1,
-        UnableToProcess = 2,
-        Timeout = 3,
-        NoSpace = 4,
-        Canceled = 5,
-        Lockout = 7,
-        Vendor = 8,
-        LockoutPermanent = 9,
-        UserCanceled = 10,
-        NoBiometrics = 11,
-        HwNotPresent = 12
-    }
+    public enum BiometricErrorCode { HwUnavailable = 1, UnableToProcess = 2, Timeout = 3, NoSpace = 4, Canceled = 5, Lockout = 7, Vendor = 8, LockoutPermanent = 9, UserCanceled = 10, NoBiometrics = 11, HwNotPresent = 12 }
 
-    public enum BiometricAcquiredStatus
-    {
-        Good = 0,
-        Partial = 1,
-        Insufficient = 2,
-        ImagerDirty = 3,
-        TooSlow = 4,
-        TooFast = 5
-    }
+    public enum BiometricAcquiredStatus { Good = 0, Partial = 1, Insufficient = 2, ImagerDirty = 3, TooSlow = 4, TooFast = 5 }
 
     public class BiometricManager : Java.Lang.Object
     {
         // The sensor's state on this phone; a test may take the fingerprint away.
         public static BiometricCode SensorState { get; set; } = BiometricCode.Success;
-
         public BiometricCode CanAuthenticate() => SensorState;
     }
 
     public class BiometricPrompt : Java.Lang.Object
     {
         const int MaxFailures = 5;
-
         readonly IExecutor negativeExecutor;
         readonly IDialogInterfaceOnClickListener negativeListener;
         AuthenticationCallback callback;
@@ -73,15 +44,10 @@ namespace Android.Hardware.Biometrics
 
         // The prompt on screen, if any.
         public static BiometricPrompt Showing { get; private set; }
-
         public string Title { get; }
-
         public string Subtitle { get; }
-
         public string Description { get; }
-
         public string NegativeButtonText { get; }
-
         public string HelpText { get; private set; }
 
         public void Authenticate(CancellationSignal cancel, IExecutor executor, AuthenticationCallback callback)
@@ -179,20 +145,12 @@ namespace Android.Hardware.Biometrics
 
         public class Builder
         {
-            public Builder(Context context)
-            {
-            }
-
+            public Builder(Context context) { }
             internal string Title { get; private set; }
-
             internal string Subtitle { get; private set; }
-
             internal string Description { get; private set; }
-
             internal string NegativeButtonText { get; private set; }
-
             internal IExecutor NegativeExecutor { get; private set; }
-
             internal IDialogInterfaceOnClickListener NegativeListener { get; private set; }
 
             public Builder SetTitle(string title)
@@ -233,25 +191,12 @@ namespace Android.Hardware.Biometrics
 
         public abstract class AuthenticationCallback : Java.Lang.Object
         {
-            public virtual void OnAuthenticationError(BiometricErrorCode errorCode, ICharSequence errString)
-            {
-            }
-
-            public virtual void OnAuthenticationHelp(BiometricAcquiredStatus helpCode, ICharSequence helpString)
-            {
-            }
-
-            public virtual void OnAuthenticationSucceeded(AuthenticationResult result)
-            {
-            }
-
-            public virtual void OnAuthenticationFailed()
-            {
-            }
+            public virtual void OnAuthenticationError(BiometricErrorCode errorCode, ICharSequence errString) { }
+            public virtual void OnAuthenticationHelp(BiometricAcquiredStatus helpCode, ICharSequence helpString) { }
+            public virtual void OnAuthenticationSucceeded(AuthenticationResult result) { }
+            public virtual void OnAuthenticationFailed() { }
         }
 
-        public class AuthenticationResult : Java.Lang.Object
-        {
-        }
+        public class AuthenticationResult : Java.Lang.Object { }
     }
 }

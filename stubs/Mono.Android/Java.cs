@@ -19,14 +19,10 @@ namespace Java.Lang
             GC.SuppressFinalize(this);
         }
 
-        protected virtual void Dispose(bool disposing)
-        {
-        }
+        protected virtual void Dispose(bool disposing) { }
     }
 
-    public interface ICharSequence
-    {
-    }
+    public interface ICharSequence { }
 
     public sealed class String : Object, ICharSequence
     {
@@ -68,17 +64,10 @@ namespace Java.Util.Concurrent
 
 namespace Android.Runtime
 {
-    public enum JniHandleOwnership
-    {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2
-    }
+    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
 
     public static class ResourceIdManager
     {
-        public static void UpdateIdValues()
-        {
-        }
+        public static void UpdateIdValues() { }
     }
 }

@@ -165,9 +165,7 @@ namespace Xamarin.Forms.Platform.Android
         sealed class LoopSynchronizationContext : SynchronizationContext
         {
             public override void Post(SendOrPostCallback d, object state) => MainLoop.Post(() => d(state));
-
             public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
-
             public override SynchronizationContext CreateCopy() => this;
         }
 
@@ -194,13 +192,8 @@ namespace Xamarin.Forms.Platform.Android
                 }
             }
 
-            public void OnCompleted()
-            {
-            }
-
-            public void OnError(Exception error)
-            {
-            }
+            public void OnCompleted() { }
+            public void OnError(Exception error) { }
         }
     }
 }

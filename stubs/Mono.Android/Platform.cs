@@ -11,6 +11,7 @@ using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -23,15 +24,12 @@ namespace Xamarin.Forms
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class ExportRendererAttribute : HandlerAttribute
     {
-        public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
-        {
-        }
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
     }
 
     public static class Forms
     {
         public static global::Android.Content.Context Context { get; private set; }
-
         public static bool IsInitialized { get; private set; }
 
         public static void Init(global::Android.Content.Context activity, Bundle bundle)
@@ -40,6 +38,8 @@ namespace Xamarin.Forms
             Device.PlatformServices = new Platform.Android.AndroidPlatformServices(activity);
             Device.Info = new Platform.Android.AndroidDeviceInfo(activity);
             Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, Platform.Android.ResourcesProvider>();
+            DependencyService.Register<IDeserializer, Platform.Android.PropertiesDeserializer>();
             if (!IsInitialized)
             {
                 Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
@@ -138,13 +138,9 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public Page Page { get; }
-
         public string Title => arguments.Title;
-
         public string Message => arguments.Message;
-
         public string Accept => arguments.Accept;
-
         public string Cancel => arguments.Cancel;
 
         // True for the accept button, false for cancel (or Back).
@@ -184,17 +180,11 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public static Platform Current { get; private set; }
-
         public static IReadOnlyDictionary<VisualElement, IVisualElementRenderer> Renderers => RendererMap;
-
         public static Uri OpenedUri { get; internal set; }
-
         public AViewGroup RootView { get; }
-
         public Page Page { get; private set; }
-
         public IReadOnlyList<Page> ModalStack => modalStack.ToList();
-
         public Page TopPage => modalStack.LastOrDefault() ?? Page;
 
         public IReadOnlyList<AlertRequest> Alerts
@@ -321,7 +311,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public Task PushModalAsync(Page modal) => PushModalAsync(modal, true);
-
         public Task<Page> PopModalAsync() => PopModalAsync(true);
 
         Task INavigation.PushAsync(Page page) => throw NotGlobal();
@@ -343,9 +332,7 @@ namespace Xamarin.Forms.Platform.Android
         // Also for the phone stand-in: lets a page shown outside navigation (a popup) work like a
         // shown page, and lets it go again.
         public void AttachPage(Page page) => MainLoop.Invoke(() => Show(page));
-
         public void DetachPage(Page page) => MainLoop.Invoke(() => Hide(page));
-
         public bool SendBackButtonPressed() => TopPage?.SendBackButtonPressed() ?? false;
 
         public void Dispose()
@@ -616,10 +603,7 @@ namespace Xamarin.Forms.Platform.Android
             }
 
             protected override void OnSizeChanged(int w, int h, int oldw, int oldh) => platform.LayoutPages();
-
-            protected override void OnLayout(bool changed, int l, int t, int r, int b)
-            {
-            }
+            protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
         }
     }
 
@@ -632,10 +616,7 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public Page Page { get; }
-
-        protected override void OnLayout(bool changed, int l, int t, int r, int b)
-        {
-        }
+        protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
     }
 
     public sealed class AndroidPlatformServices : IPlatformServices
@@ -649,19 +630,12 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public bool IsInvokeRequired => !MainLoop.IsMainThread;
-
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
-
         public string RuntimePlatform => Device.Android;
-
         public void BeginInvokeOnMainThread(Action action) => MainLoop.Post(action);
-
         public Ticker CreateTicker() => new LoopTicker();
-
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToArray();
-
         public string GetHash(string input) => GetMD5Hash(input);
-
         public string GetMD5Hash(string input) => string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
 
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
@@ -698,7 +672,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage(Path.Combine(global::Android.App.Application.DataFolder, "isolated"));
-
         public void OpenUriAction(Uri uri) => Platform.OpenedUri = uri;
 
         // Real time: the callback runs on the main loop after each interval while it returns true.
@@ -736,7 +709,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public void QuitApplication() => (context as Activity)?.Finish();
-
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => Platform.MeasureControl(view, widthConstraint, heightConstraint);
 
         sealed class FolderStorage : IIsolatedStorageFile
@@ -750,16 +722,34 @@ namespace Xamarin.Forms.Platform.Android
             }
 
             public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Path.Combine(root, path)));
-
             public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(root, path)));
-
             public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(root, path)));
-
             public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Path.Combine(root, path))));
-
             public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
-
             public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Path.Combine(root, path), mode, access, share));
+        }
+    }
+
+    public sealed class ResourcesProvider : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+
+    // Application.Properties, kept as JSON in the device's data folder.
+    public sealed class PropertiesDeserializer : IDeserializer
+    {
+        static string FilePath => Path.Combine(global::Android.App.Application.DataFolder, "properties.json");
+
+        public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+        {
+            var values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) : new Dictionary<string, JsonElement>();
+            return Task.FromResult<IDictionary<string, object>>(values.ToDictionary(p => p.Key, p => p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.ValueKind == JsonValueKind.Number ? p.Value.GetDouble() : (object)(p.Value.ValueKind == JsonValueKind.True)));
+        }
+
+        public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+        {
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(properties));
+            return Task.CompletedTask;
         }
     }
 
@@ -803,9 +793,7 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public override Size PixelScreenSize => new Size(context.Resources.DisplayMetrics.WidthPixels, context.Resources.DisplayMetrics.HeightPixels);
-
         public override Size ScaledScreenSize => new Size(PixelScreenSize.Width / ScalingFactor, PixelScreenSize.Height / ScalingFactor);
-
         public override double ScalingFactor => context.Resources.DisplayMetrics.Density;
 
         internal void Refresh()

@@ -34,23 +34,17 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public TElement OldElement { get; }
-
         public TElement NewElement { get; }
     }
 
     public abstract class FormsViewGroup : AViewGroup
     {
-        protected FormsViewGroup(Context context) : base(context)
-        {
-        }
+        protected FormsViewGroup(Context context) : base(context) { }
     }
 
     public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer where TElement : VisualElement
     {
-        protected VisualElementRenderer(Context context) : base(context)
-        {
-        }
-
+        protected VisualElementRenderer(Context context) : base(context) { }
         public TElement Element { get; private set; }
 
         // Typed as the Android ViewGroup: the app's renderers reach ViewGroup.LayoutParams through it.
@@ -94,9 +88,7 @@ namespace Xamarin.Forms.Platform.Android
             Layout(left, top, right, bottom);
         }
 
-        protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
-        {
-        }
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
 
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -106,9 +98,7 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        protected override void OnLayout(bool changed, int l, int t, int r, int b)
-        {
-        }
+        protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
 
         protected override void OnConfigurationChanged(global::Android.Content.Res.Configuration newConfig)
         {
@@ -134,10 +124,7 @@ namespace Xamarin.Forms.Platform.Android
 
     public abstract class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView> where TView : View where TNativeView : AView
     {
-        protected ViewRenderer(Context context) : base(context)
-        {
-        }
-
+        protected ViewRenderer(Context context) : base(context) { }
         public TNativeView Control { get; private set; }
 
         protected void SetNativeControl(TNativeView control)
@@ -175,15 +162,12 @@ namespace Xamarin.Forms.Platform.Android
     // The renderer of an element with no custom one: a plain group standing for it.
     public sealed class DefaultRenderer : VisualElementRenderer<VisualElement>
     {
-        public DefaultRenderer(Context context) : base(context)
-        {
-        }
+        public DefaultRenderer(Context context) : base(context) { }
     }
 
     public class CellRenderer : IRegisterable
     {
         public AView GetCell(Cell item, AView convertView, AViewGroup parent, Context context) => GetCellCore(item, convertView, parent, context);
-
         protected virtual AView GetCellCore(Cell item, AView convertView, AViewGroup parent, Context context) => new global::Android.Widget.FrameLayout(context);
     }
 
@@ -195,7 +179,6 @@ namespace Xamarin.Forms.Platform.Android
     public static class ContextExtensions
     {
         public static double FromPixels(this Context self, double pixels) => pixels / self.Resources.DisplayMetrics.Density;
-
         public static float ToPixels(this Context self, double dp) => (float)(dp * self.Resources.DisplayMetrics.Density);
     }
 

@@ -16,47 +16,20 @@ using Xamarin.Forms.Platform.Android;
 
 namespace Android.Views
 {
-    public enum ViewStates
-    {
-        Visible = 0,
-        Invisible = 4,
-        Gone = 8
-    }
+    public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
-    public enum MeasureSpecMode
-    {
-        Unspecified = 0,
-        Exactly = 1073741824,
-        AtMost = -2147483648
-    }
+    public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
 
     [Flags]
-    public enum GravityFlags
-    {
-        NoGravity = 0,
-        CenterHorizontal = 1,
-        Left = 3,
-        Right = 5,
-        CenterVertical = 16,
-        Center = 17,
-        Top = 48,
-        Bottom = 80
-    }
+    public enum GravityFlags { NoGravity = 0, CenterHorizontal = 1, Left = 3, Right = 5, CenterVertical = 16, Center = 17, Top = 48, Bottom = 80 }
 
     [Flags]
-    public enum WindowManagerFlags
-    {
-        KeepScreenOn = 128,
-        Fullscreen = 1024,
-        Secure = 8192
-    }
+    public enum WindowManagerFlags { KeepScreenOn = 128, Fullscreen = 1024, Secure = 8192 }
 
     public class Window : Java.Lang.Object
     {
         public WindowManagerFlags Flags { get; private set; }
-
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
     }
 
@@ -69,59 +42,30 @@ namespace Android.Views
     {
         ViewStates visibility;
 
-        public View(Context context)
-        {
-            Context = context;
-        }
-
-        protected View(IntPtr javaReference, JniHandleOwnership transfer)
-        {
-        }
-
+        public View(Context context) => Context = context;
+        protected View(IntPtr javaReference, JniHandleOwnership transfer) { }
         public Context Context { get; }
-
         public Resources Resources => Context?.Resources ?? Resources.System;
-
         public int Id { get; set; } = -1;
-
         public ViewGroup Parent { get; internal set; }
-
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
-
         public float Alpha { get; set; } = 1f;
-
         public bool HorizontalScrollBarEnabled { get; set; } = true;
-
         public bool VerticalScrollBarEnabled { get; set; } = true;
-
         public int BackgroundResource { get; private set; }
-
         public Color? BackgroundColor { get; private set; }
-
         public bool IsAttachedToWindow { get; private set; }
-
         public int Left { get; private set; }
-
         public int Top { get; private set; }
-
         public int Right { get; private set; }
-
         public int Bottom { get; private set; }
-
         public int Width => Right - Left;
-
         public int Height => Bottom - Top;
-
         public int MeasuredWidth { get; private set; }
-
         public int MeasuredHeight { get; private set; }
-
         public int PaddingLeft { get; private set; }
-
         public int PaddingTop { get; private set; }
-
         public int PaddingRight { get; private set; }
-
         public int PaddingBottom { get; private set; }
 
         public ViewStates Visibility
@@ -140,9 +84,7 @@ namespace Android.Views
 
         // Visible itself and through every parent, and on the window.
         public bool IsShown => IsAttachedToWindow && visibility == ViewStates.Visible && (Parent == null || Parent.IsShown);
-
         public bool HasOnClickListeners => Click != null;
-
         public event EventHandler Click;
 
         public bool PerformClick()
@@ -156,7 +98,6 @@ namespace Android.Views
         }
 
         public T FindViewById<T>(int id) where T : View => FindViewTraversal(id) as T;
-
         public View FindViewById(int id) => FindViewTraversal(id);
 
         public void SetPadding(int left, int top, int right, int bottom)
@@ -168,9 +109,7 @@ namespace Android.Views
         }
 
         public void SetBackgroundResource(int resid) => BackgroundResource = resid;
-
         public void SetBackgroundColor(Color color) => BackgroundColor = color;
-
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
 
         public void Layout(int l, int t, int r, int b)
@@ -197,31 +136,12 @@ namespace Android.Views
         }
 
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
-
-        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
-        {
-        }
-
-        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
-        {
-        }
-
-        protected virtual void OnConfigurationChanged(Configuration newConfig)
-        {
-        }
-
-        protected virtual void OnAttachedToWindow()
-        {
-        }
-
-        protected virtual void OnDetachedFromWindow()
-        {
-        }
-
-        protected virtual void OnVisibilityChanged(View changedView, ViewStates visibility)
-        {
-        }
-
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnConfigurationChanged(Configuration newConfig) { }
+        protected virtual void OnAttachedToWindow() { }
+        protected virtual void OnDetachedFromWindow() { }
+        protected virtual void OnVisibilityChanged(View changedView, ViewStates visibility) { }
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
 
         internal virtual void DispatchAttachedToWindow()
@@ -243,11 +163,8 @@ namespace Android.Views
         public static class MeasureSpec
         {
             const int ModeMask = unchecked((int)0xC0000000);
-
             public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
-
             public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
-
             public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & ModeMask);
         }
     }
@@ -255,21 +172,11 @@ namespace Android.Views
     public abstract class ViewGroup : View
     {
         readonly List<View> children = new List<View>();
-
-        protected ViewGroup(Context context) : base(context)
-        {
-        }
-
-        protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
+        protected ViewGroup(Context context) : base(context) { }
+        protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public int ChildCount => children.Count;
-
         public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
-
         public int IndexOfChild(View child) => children.IndexOf(child);
-
         public void AddView(View child) => AddView(child, -1);
 
         public void AddView(View child, int index)
@@ -383,36 +290,24 @@ namespace Android.Views
             }
 
             public int Width { get; set; }
-
             public int Height { get; set; }
         }
 
         public class MarginLayoutParams : LayoutParams
         {
-            public MarginLayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
+            public MarginLayoutParams(int width, int height) : base(width, height) { }
             public int LeftMargin { get; set; }
-
             public int TopMargin { get; set; }
-
             public int RightMargin { get; set; }
-
             public int BottomMargin { get; set; }
         }
     }
 
     public class SurfaceView : View, ISurfaceHolder
     {
-        public SurfaceView(Context context) : base(context)
-        {
-        }
-
+        public SurfaceView(Context context) : base(context) { }
         public ISurfaceHolder Holder => this;
-
         public int FixedWidth { get; private set; }
-
         public int FixedHeight { get; private set; }
 
         void ISurfaceHolder.SetFixedSize(int width, int height)
@@ -435,7 +330,6 @@ namespace Android.Views
         }
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
-
         public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
@@ -534,20 +428,13 @@ namespace Android.Views
             .Where(f => f.FieldType == typeof(int));
 
         public static string NameOf(string kind, int value) => Fields(kind).FirstOrDefault(f => (int)f.GetValue(null) == value)?.Name;
-
         public static int? ValueOf(string kind, string name) => (int?)Fields(kind).FirstOrDefault(f => f.Name == name)?.GetValue(null);
     }
 }
 
 namespace Android.Graphics
 {
-    public enum TypefaceStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3
-    }
+    public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
 
     public struct Color
     {
@@ -560,29 +447,18 @@ namespace Android.Graphics
         }
 
         public byte R { get; }
-
         public byte G { get; }
-
         public byte B { get; }
-
         public byte A { get; }
-
         public static Color White => new Color(255, 255, 255);
-
         public static Color Black => new Color(0, 0, 0);
-
         public static Color Transparent => new Color(0, 0, 0, 0);
-
         public override string ToString() => $"#{A:X2}{R:X2}{G:X2}{B:X2}";
     }
 
     public class Bitmap : Java.Lang.Object
     {
-        internal Bitmap(int byteCount)
-        {
-            ByteCount = byteCount;
-        }
-
+        internal Bitmap(int byteCount) => ByteCount = byteCount;
         public int ByteCount { get; }
     }
 
@@ -595,19 +471,9 @@ namespace Android.Graphics
 
 namespace Android.Media
 {
-    public enum MediaInfo
-    {
-        Unknown = 1,
-        VideoRenderingStart = 3,
-        BufferingStart = 701,
-        BufferingEnd = 702
-    }
+    public enum MediaInfo { Unknown = 1, VideoRenderingStart = 3, BufferingStart = 701, BufferingEnd = 702 }
 
-    public enum MediaError
-    {
-        Unknown = 1,
-        ServerDied = 100
-    }
+    public enum MediaError { Unknown = 1, ServerDied = 100 }
 
     public class MediaPlayer : Java.Lang.Object
     {
@@ -620,9 +486,7 @@ namespace Android.Media
             }
 
             public MediaInfo What { get; }
-
             public int Extra { get; }
-
             public bool Handled { get; set; }
         }
 
@@ -635,9 +499,7 @@ namespace Android.Media
             }
 
             public MediaError What { get; }
-
             public int Extra { get; }
-
             public bool Handled { get; set; }
         }
     }
@@ -645,13 +507,7 @@ namespace Android.Media
 
 namespace Android.Text
 {
-    public enum SpanTypes
-    {
-        InclusiveExclusive = 17,
-        InclusiveInclusive = 18,
-        ExclusiveExclusive = 33,
-        ExclusiveInclusive = 34
-    }
+    public enum SpanTypes { InclusiveExclusive = 17, InclusiveInclusive = 18, ExclusiveExclusive = 33, ExclusiveInclusive = 34 }
 
     public class SpannableStringBuilder : Java.Lang.Object, Java.Lang.ICharSequence
     {
@@ -683,11 +539,7 @@ namespace Android.Text.Style
 {
     public class StyleSpan : Java.Lang.Object
     {
-        public StyleSpan(TypefaceStyle style)
-        {
-            Style = style;
-        }
-
+        public StyleSpan(TypefaceStyle style) => Style = style;
         public TypefaceStyle Style { get; }
     }
 }
@@ -710,19 +562,12 @@ namespace Android.Animation
         }
 
         public event EventHandler AnimationStart;
-
         public event EventHandler AnimationEnd;
-
         public event EventHandler AnimationCancel;
-
         public long StartDelay { get; set; }
-
         public long Duration { get; private set; } = 300;
-
         public bool IsRunning { get; protected set; }
-
         public void AddListener(IAnimatorListener listener) => listeners.Add(listener);
-
         public void RemoveListener(IAnimatorListener listener) => listeners.Remove(listener);
 
         public virtual Animator SetDuration(long duration)
@@ -732,7 +577,6 @@ namespace Android.Animation
         }
 
         public abstract void Start();
-
         public abstract void Cancel();
 
         protected void RaiseStart()
@@ -802,9 +646,7 @@ namespace Android.Animation
             RaiseEnd();
         }
 
-        protected virtual void Apply(float value)
-        {
-        }
+        protected virtual void Apply(float value) { }
     }
 
     public sealed class ObjectAnimator : ValueAnimator
@@ -817,9 +659,7 @@ namespace Android.Animation
         }
 
         public Java.Lang.Object Target { get; }
-
         public string PropertyName { get; }
-
         public static ObjectAnimator OfFloat(Java.Lang.Object target, string propertyName, params float[] values) => new ObjectAnimator(target, propertyName, values);
 
         protected override void Apply(float value)

@@ -17,26 +17,9 @@ using Xamarin.Forms.Platform.Android;
 
 namespace Android.Widget
 {
-    public enum Orientation
-    {
-        Horizontal = 0,
-        Vertical = 1
-    }
+    public enum Orientation { Horizontal = 0, Vertical = 1 }
 
-    public enum LayoutRules
-    {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
-        AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15
-    }
+    public enum LayoutRules { LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15 }
 
     public enum StretchMode
     {
@@ -50,21 +33,10 @@ namespace Android.Widget
 
     public class TextView : View
     {
-        public enum BufferType
-        {
-            Normal,
-            Spannable,
-            Editable
-        }
+        public enum BufferType { Normal, Spannable, Editable }
 
-        public TextView(Context context) : base(context)
-        {
-        }
-
-        public TextView(Context context, IAttributeSet attrs) : base(context)
-        {
-        }
-
+        public TextView(Context context) : base(context) { }
+        public TextView(Context context, IAttributeSet attrs) : base(context) { }
         public Java.Lang.ICharSequence TextFormatted { get; set; } = new Java.Lang.String(string.Empty);
 
         public string Text
@@ -74,51 +46,25 @@ namespace Android.Widget
         }
 
         public float TextSize { get; set; } = 14f;
-
         public Color TextColor { get; private set; } = Color.Black;
-
         public void SetText(Java.Lang.ICharSequence text, BufferType type) => TextFormatted = text;
-
         public void SetTextColor(Color color) => TextColor = color;
     }
 
     public class Button : TextView
     {
-        public Button(Context context) : base(context)
-        {
-        }
-
-        public Button(Context context, IAttributeSet attrs) : base(context)
-        {
-        }
+        public Button(Context context) : base(context) { }
+        public Button(Context context, IAttributeSet attrs) : base(context) { }
     }
 
     public class ImageView : View
     {
-        public enum ScaleType
-        {
-            Matrix,
-            FitXy,
-            FitStart,
-            FitCenter,
-            FitEnd,
-            Center,
-            CenterCrop,
-            CenterInside
-        }
+        public enum ScaleType { Matrix, FitXy, FitStart, FitCenter, FitEnd, Center, CenterCrop, CenterInside }
 
-        public ImageView(Context context) : base(context)
-        {
-        }
-
-        public ImageView(Context context, IAttributeSet attrs) : base(context)
-        {
-        }
-
+        public ImageView(Context context) : base(context) { }
+        public ImageView(Context context, IAttributeSet attrs) : base(context) { }
         public int ImageResource { get; private set; }
-
         public Bitmap ImageBitmap { get; private set; }
-
         public ScaleType ImageScaleType { get; private set; } = ScaleType.FitCenter;
 
         public void SetImageResource(int resId)
@@ -138,84 +84,52 @@ namespace Android.Widget
 
     public class ProgressBar : View
     {
-        public ProgressBar(Context context) : base(context)
-        {
-        }
-
-        public ProgressBar(Context context, IAttributeSet attrs) : base(context)
-        {
-        }
-
+        public ProgressBar(Context context) : base(context) { }
+        public ProgressBar(Context context, IAttributeSet attrs) : base(context) { }
         public bool Indeterminate { get; set; } = true;
     }
 
     public class FrameLayout : ViewGroup
     {
-        public FrameLayout(Context context) : base(context)
-        {
-        }
-
+        public FrameLayout(Context context) : base(context) { }
         protected override void OnLayout(bool changed, int l, int t, int r, int b) => LayoutChildrenToFill(r - l, b - t);
     }
 
     public class LinearLayout : ViewGroup
     {
-        public LinearLayout(Context context) : base(context)
-        {
-        }
-
+        public LinearLayout(Context context) : base(context) { }
         public Orientation Orientation { get; set; }
-
         public GravityFlags Gravity { get; private set; }
-
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
-
         protected override void OnLayout(bool changed, int l, int t, int r, int b) => LayoutChildrenToFill(r - l, b - t);
 
         public new class LayoutParams : MarginLayoutParams
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
+            public LayoutParams(int width, int height) : base(width, height) { }
             public float Weight { get; set; }
         }
     }
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
+        public RelativeLayout(Context context) : base(context) { }
         public GravityFlags Gravity { get; private set; }
-
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
-
         protected override void OnLayout(bool changed, int l, int t, int r, int b) => LayoutChildrenToFill(r - l, b - t);
 
         public new class LayoutParams : MarginLayoutParams
         {
             readonly List<LayoutRules> rules = new List<LayoutRules>();
-
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
+            public LayoutParams(int width, int height) : base(width, height) { }
             public IReadOnlyList<LayoutRules> Rules => rules;
-
             public void AddRule(LayoutRules verb) => rules.Add(verb);
         }
     }
 
     public class MediaController : FrameLayout
     {
-        public MediaController(Context context) : base(context)
-        {
-        }
-
+        public MediaController(Context context) : base(context) { }
         public View Anchor { get; private set; }
-
         public void SetAnchorView(View view) => Anchor = view;
     }
 
@@ -228,26 +142,15 @@ namespace Android.Widget
         int run;
         bool playingWhenSuspended;
 
-        public VideoView(Context context) : base(context)
-        {
-        }
-
+        public VideoView(Context context) : base(context) { }
         public Android.Net.Uri CurrentUri { get; private set; }
-
         public bool IsPlaying { get; private set; }
-
         public bool IsSuspended { get; private set; }
-
         public bool HasRenderedFirstFrame { get; private set; }
-
         public MediaController Controller { get; private set; }
-
         public event EventHandler<MediaPlayer.InfoEventArgs> Info;
-
         public event EventHandler<MediaPlayer.ErrorEventArgs> Error;
-
         public event EventHandler Completion;
-
         public void SetMediaController(MediaController controller) => Controller = controller;
 
         public void SetVideoURI(Android.Net.Uri uri)
@@ -338,24 +241,16 @@ namespace Android.Widget
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
     {
         internal event EventHandler DataSetChanged;
-
         public abstract int Count { get; }
-
         public abstract Java.Lang.Object GetItem(int position);
-
         public abstract long GetItemId(int position);
-
         public abstract View GetView(int position, View convertView, ViewGroup parent);
-
         public void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public abstract class AdapterView : ViewGroup
     {
-        protected AdapterView(Context context) : base(context)
-        {
-        }
-
+        protected AdapterView(Context context) : base(context) { }
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         public bool PerformItemClick(View view, int position, long id)
@@ -379,11 +274,8 @@ namespace Android.Widget
             }
 
             public AdapterView Parent { get; }
-
             public View View { get; }
-
             public int Position { get; }
-
             public long Id { get; }
         }
     }
@@ -394,9 +286,7 @@ namespace Android.Widget
         IListAdapter adapter;
         bool dataChanged;
 
-        protected AbsListView(Context context) : base(context)
-        {
-        }
+        protected AbsListView(Context context) : base(context) { }
 
         public IListAdapter Adapter
         {
@@ -434,38 +324,23 @@ namespace Android.Widget
 
         public new class LayoutParams : ViewGroup.LayoutParams
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
+            public LayoutParams(int width, int height) : base(width, height) { }
         }
     }
 
     public class GridView : AbsListView
     {
-        public GridView(Context context) : base(context)
-        {
-        }
-
+        public GridView(Context context) : base(context) { }
         public GravityFlags Gravity { get; private set; }
-
         public StretchMode StretchMode { get; set; } = StretchMode.StretchColumnWidth;
-
         public int ColumnWidth { get; private set; }
-
         public int NumColumns { get; private set; } = 1;
-
         public int HorizontalSpacing { get; private set; }
-
         public int VerticalSpacing { get; private set; }
-
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
-
         public void SetColumnWidth(int columnWidth) => ColumnWidth = columnWidth;
-
         public void SetNumColumns(int numColumns) => NumColumns = numColumns;
-
         public void SetHorizontalSpacing(int horizontalSpacing) => HorizontalSpacing = horizontalSpacing;
-
         public void SetVerticalSpacing(int verticalSpacing) => VerticalSpacing = verticalSpacing;
     }
 }
@@ -479,26 +354,12 @@ namespace Android.Support.V7.Widget
         LayoutManager layoutManager;
         Adapter adapter;
 
-        public RecyclerView(Context context) : base(context)
-        {
-        }
-
-        public RecyclerView(Context context, IAttributeSet attrs) : base(context)
-        {
-        }
-
-        public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context)
-        {
-        }
-
-        protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
+        public RecyclerView(Context context) : base(context) { }
+        public RecyclerView(Context context, IAttributeSet attrs) : base(context) { }
+        public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context) { }
+        protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public void SetLayoutManager(LayoutManager layout) => layoutManager = layout;
-
         public LayoutManager GetLayoutManager() => layoutManager;
-
         public Adapter GetAdapter() => adapter;
 
         public void SetAdapter(Adapter newAdapter)
@@ -510,14 +371,9 @@ namespace Android.Support.V7.Widget
         }
 
         public ViewHolder FindViewHolderForAdapterPosition(int position) => holders.FirstOrDefault(h => h.AdapterPosition == position);
-
         public virtual int ComputeVerticalScrollOffset() => 0;
-
         public virtual int ComputeHorizontalScrollOffset() => 0;
-
-        protected override void OnLayout(bool changed, int l, int t, int r, int b)
-        {
-        }
+        protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
 
         internal void Rebind()
         {
@@ -533,36 +389,23 @@ namespace Android.Support.V7.Widget
             }
         }
 
-        public abstract class LayoutManager : Java.Lang.Object
-        {
-        }
+        public abstract class LayoutManager : Java.Lang.Object { }
 
         public abstract class Adapter : Java.Lang.Object
         {
             internal readonly List<RecyclerView> Recyclers = new List<RecyclerView>();
-
             public abstract int ItemCount { get; }
-
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
-
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
-
             public virtual int GetItemViewType(int position) => 0;
-
             public void NotifyDataSetChanged() => Recyclers.ToList().ForEach(r => r.Rebind());
         }
 
         public abstract class ViewHolder : Java.Lang.Object
         {
-            protected ViewHolder(View itemView)
-            {
-                ItemView = itemView ?? throw new ArgumentNullException(nameof(itemView));
-            }
-
+            protected ViewHolder(View itemView) => ItemView = itemView ?? throw new ArgumentNullException(nameof(itemView));
             public View ItemView { get; }
-
             public int AdapterPosition { get; internal set; } = -1;
-
             public int LayoutPosition => AdapterPosition;
         }
     }
@@ -571,10 +414,7 @@ namespace Android.Support.V7.Widget
     {
         public const int Horizontal = 0;
         public const int Vertical = 1;
-
-        public LinearLayoutManager(Context context) : this(context, Vertical, false)
-        {
-        }
+        public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
 
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
         {
@@ -583,16 +423,13 @@ namespace Android.Support.V7.Widget
         }
 
         public int Orientation { get; set; }
-
         public bool ReverseLayout { get; set; }
     }
 }
 
 namespace Android.Support.V7.Widget.Helper
 {
-    public class LinearSnapHelper : Java.Lang.Object
-    {
-    }
+    public class LinearSnapHelper : Java.Lang.Object { }
 }
 
 namespace FFImageLoading
@@ -605,17 +442,12 @@ namespace FFImageLoading
     public class ImageService : IImageService
     {
         public static IImageService Instance { get; } = new ImageService();
-
         public TaskParameter LoadUrl(string url, TimeSpan? cacheDuration = null) => new TaskParameter(url);
     }
 
     public class TaskParameter
     {
-        public TaskParameter(string path)
-        {
-            Path = path;
-        }
-
+        public TaskParameter(string path) => Path = path;
         public string Path { get; }
     }
 
@@ -630,14 +462,8 @@ namespace FFImageLoading.Views
 {
     public class ImageViewAsync : Android.Widget.ImageView
     {
-        public ImageViewAsync(Context context) : base(context)
-        {
-        }
-
-        public ImageViewAsync(Context context, IAttributeSet attrs) : base(context)
-        {
-        }
-
+        public ImageViewAsync(Context context) : base(context) { }
+        public ImageViewAsync(Context context, IAttributeSet attrs) : base(context) { }
         public string ImageUrl { get; set; }
     }
 }
@@ -668,7 +494,6 @@ namespace Plugin.CurrentActivity
             }
 
             public Context AppContext => Android.App.Application.Context;
-
             public void Init(Activity activity, Bundle bundle) => this.activity = activity;
         }
     }
