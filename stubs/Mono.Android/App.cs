@@ -251,6 +251,8 @@ namespace Android.App
             {
                 return;
             }
+            // A biometric prompt does not outlive the app going to the background.
+            BiometricPrompt.Showing?.CancelBySystem();
             OnStop();
             Stage = LifecycleStage.Stopped;
             if (ContentView != null)

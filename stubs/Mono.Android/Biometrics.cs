@@ -59,13 +59,7 @@ namespace Android.Hardware.Biometrics
             this.executor = executor;
             this.callback = callback;
             Showing = this;
-            cancel.CancelEvent += (sender, e) =>
-            {
-                if (Close())
-                {
-                    Deliver(c => c.OnAuthenticationError(BiometricErrorCode.Canceled, new Java.Lang.String("Fingerprint operation canceled.")));
-                }
-            };
+            cancel.CancelEvent += (sender, e) => CancelBySystem();
         }
 
         // The phone stand-in's finger and buttons. Each returns false when this prompt is not shown.
@@ -126,6 +120,14 @@ namespace Android.Hardware.Biometrics
             Deliver(c => c.OnAuthenticationError(BiometricErrorCode.UserCanceled, new Java.Lang.String("Fingerprint operation canceled by the user.")));
             return true;
         });
+
+        internal void CancelBySystem()
+        {
+            if (Close())
+            {
+                Deliver(c => c.OnAuthenticationError(BiometricErrorCode.Canceled, new Java.Lang.String("Fingerprint operation canceled.")));
+            }
+        }
 
         bool Close()
         {

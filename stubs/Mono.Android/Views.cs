@@ -394,10 +394,9 @@ namespace Android.Views
 
         View CreateView(string name)
         {
-            var fullName = name.Contains('.') ? name : null;
+            var names = name.Contains('.') ? new[] { name } : new[] { "Android.Widget." + name, "Android.Views." + name };
             var type = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => !a.IsDynamic)
-                .SelectMany(a => fullName != null ? a.GetExportedTypes().Where(t => string.Equals(t.FullName, fullName, StringComparison.OrdinalIgnoreCase)) : new[] { a.GetType("Android.Widget." + name), a.GetType("Android.Views." + name) })
+                .SelectMany(a => names.Select(n => a.GetType(n, false, true)))
                 .FirstOrDefault(t => t != null && typeof(View).IsAssignableFrom(t));
             if (type == null)
             {
