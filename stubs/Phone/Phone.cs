@@ -44,6 +44,11 @@ namespace Phone
             var command = space < 0 ? line : line.Substring(0, space);
             var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
             var message = Do(command, rest);
+            // A screen that keeps changing is shown once on the way, as a user would see it.
+            if (!MainLoop.WaitForIdle(TimeSpan.FromMilliseconds(400), TimeSpan.FromSeconds(1.5)))
+            {
+                Print("still working");
+            }
             Settle();
             return message;
         }

@@ -62,7 +62,8 @@ namespace Phone
                     AddPage(master.Master);
                     return;
                 }
-                if (actionBar)
+                // A page pushed over the detail shows its back arrow in place of the menu button.
+                if (actionBar && !(master.Detail is NavigationPage detail && detail.Navigation.NavigationStack.Count > 1))
                 {
                     Add("= menu", "menu");
                     Last.Tap = () => master.IsPresented = true;
@@ -164,6 +165,8 @@ namespace Phone
 
             switch (view)
             {
+                case Button button when string.IsNullOrEmpty(button.Text):
+                    return;
                 case Button button:
                     Add("(" + button.Text + (button.IsEnabled ? "" : ", disabled") + ")", button.Text, name);
                     if (button.IsEnabled)
@@ -228,9 +231,17 @@ namespace Phone
                     AddView(scroll.Content, page);
                     break;
                 case Layout<View> layout:
+                    var first = items.Count;
                     foreach (var child in layout.Children.ToList())
                     {
                         AddView(child, page);
+                    }
+                    // A row of views reads as one line.
+                    var lines = items.Skip(first).Where(x => x.Line != null).ToList();
+                    if (layout is StackLayout row && row.Orientation == StackOrientation.Horizontal && lines.Count > 1)
+                    {
+                        lines[0].Line = string.Join("  ", lines.Select(x => x.Line));
+                        lines.Skip(1).ToList().ForEach(x => x.Line = null);
                     }
                     break;
             }

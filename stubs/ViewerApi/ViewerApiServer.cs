@@ -52,8 +52,9 @@ public static class ViewerApiServer
         svc.MapPost("/App", (Credentials b, HttpRequest r, ViewerStore s) =>
         {
             var user = s.Authenticate(b.UserName, b.Password);
-            if (user != null) return Json(new CommandResult<UserView>(s.ViewOf(user, BaseOf(r)), []));
-            var message = s.IsPending(b.UserName, b.Password) ? "Your account is pending approval." : "Invalid username or password.";
+            if (user != null && !s.AllowanceUsed(user)) return Json(new CommandResult<UserView>(s.ViewOf(user, BaseOf(r)), []));
+            var message = user != null ? "You have used today's login allowance. Please try again tomorrow."
+                : s.IsPending(b.UserName, b.Password) ? "Your account is pending approval." : "Invalid username or password.";
             return Json(new CommandResult<UserView>(null, [new("", message)]));
         });
 

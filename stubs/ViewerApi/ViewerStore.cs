@@ -129,6 +129,7 @@ public sealed class ViewerStore
         Users.FirstOrDefault(u => string.Equals(u.Username, username?.Trim(), Nocase));
     public UserRecord Authenticate(string username, string password) =>
         FindUser(username) is { } u && u.Password == password ? u : null;
+    public bool AllowanceUsed(UserRecord user) => Count(user.LogCount) >= Count(user.SessionLimit);
     public bool IsPending(string username, string password) =>
         Registrations.Any(r => string.Equals(r.Username, username?.Trim(), Nocase) && r.Password == password);
     public Center FindCenter(string id) => Centers.FirstOrDefault(c => c.Id == id?.Trim());
