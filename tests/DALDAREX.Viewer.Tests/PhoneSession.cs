@@ -15,7 +15,7 @@ namespace DALDAREX.Viewer.Tests
     public sealed class PhoneSession : IAsyncDisposable
     {
         readonly WebApplication backend;
-        readonly string deviceData = Path.Combine(Path.GetTempPath(), "daldarex-test-" + Guid.NewGuid().ToString("N"));
+        public readonly string DeviceData = Path.Combine(Path.GetTempPath(), "daldarex-test-" + Guid.NewGuid().ToString("N"));
 
         PhoneSession(WebApplication backend)
         {
@@ -23,6 +23,8 @@ namespace DALDAREX.Viewer.Tests
         }
 
         public ViewerStore Backend => ViewerApiServer.StoreOf(backend);
+
+        public string BaseUrl => ViewerApiServer.BaseUrl(backend) + "/";
 
         public static async Task<PhoneSession> Start(params string[] backendArguments)
         {
@@ -39,8 +41,8 @@ namespace DALDAREX.Viewer.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
-            start.Environment["DALDAREX_API"] = ViewerApiServer.BaseUrl(backend) + "/";
-            start.Environment["DEVICE_DATA"] = deviceData;
+            start.Environment["DALDAREX_API"] = BaseUrl;
+            start.Environment["DEVICE_DATA"] = DeviceData;
             using var phone = Process.Start(start);
             var errors = phone.StandardError.ReadToEndAsync();
             phone.StandardInput.Write(string.Join("\n", commands.Append("quit")) + "\n");
@@ -55,9 +57,9 @@ namespace DALDAREX.Viewer.Tests
         {
             await backend.StopAsync();
             await backend.DisposeAsync();
-            if (Directory.Exists(deviceData))
+            if (Directory.Exists(DeviceData))
             {
-                Directory.Delete(deviceData, true);
+                Directory.Delete(DeviceData, true);
             }
         }
     }
