@@ -16,6 +16,8 @@ namespace Xamarin.Forms.Platform.Android
         static readonly Thread LoopThread;
         static bool running;
         static int httpInFlight;
+        // Counts posted actions and HTTP requests, so activity between two looks is not missed.
+        static long activity;
 
         static MainLoop()
         {
@@ -41,6 +43,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public static void Post(Action action)
         {
+            Interlocked.Increment(ref activity);
             lock (Gate)
             {
                 Queue.Enqueue(action);
@@ -96,11 +99,14 @@ namespace Xamarin.Forms.Platform.Android
             }
             var clock = Stopwatch.StartNew();
             TimeSpan? quietSince = null;
+            long seen = -1;
             while (clock.Elapsed < max)
             {
-                if (!IsIdleNow())
+                var now = Interlocked.Read(ref activity);
+                if (!IsIdleNow() || now != seen)
                 {
                     quietSince = null;
+                    seen = now;
                 }
                 else if (quietSince == null)
                 {
@@ -184,6 +190,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 if (value.Key == "System.Net.Http.HttpRequestOut.Start")
                 {
+                    Interlocked.Increment(ref activity);
                     Interlocked.Increment(ref httpInFlight);
                 }
                 else if (value.Key == "System.Net.Http.HttpRequestOut.Stop")

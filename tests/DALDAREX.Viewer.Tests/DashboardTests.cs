@@ -44,6 +44,17 @@ namespace DALDAREX.Viewer.Tests
         }
 
         [Fact]
+        public async Task ACountedSessionEndsOnReturnAndShowsInTheMenu()
+        {
+            await using var session = await PhoneSession.Start();
+
+            var run = session.Run(Login("parent1", "tap Infants", "wait 18", "pause", "resume", "tap menu"));
+
+            Assert.Contains("android.resource://", run.After("resume"));
+            Assert.Contains("2 of 5", run.Last);
+        }
+
+        [Fact]
         public async Task LandscapeFillsTheScreenWithTheVideo()
         {
             await using var session = await PhoneSession.Start();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DALDAREX.Viewer.Mobile.Shared.Configuration;
 using DALDAREX.Viewer.Mobile.Shared.Features.Alerts;
 using DALDAREX.Viewer.Mobile.Shared.Features.Authentication;
@@ -76,6 +77,17 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
             {
                 rootLayout.Padding = new Thickness(20, 0, 20, 10);
             }
+
+            // The dashboard hands on the user's state when it first shows and on each return, so
+            // the login count follows the sessions counted meanwhile.
+            MessagingCenter.Subscribe<DashboardPage, CurrentUserState>(this, MessageCenterKeys.UpdateUserLoginCount, (sender, state) =>
+            {
+                viewModel.OnAppearing();
+                foreach (var loginCountView in loginCountContainer.Children.OfType<LoginCountCircularProgressView>())
+                {
+                    loginCountView.LoginCount = viewModel.LoginCount;
+                }
+            });
 
             // Wait for the circle containers to get a height so we can draw an appropriately
             // sized visual element
