@@ -8,17 +8,11 @@ namespace DALDAREX.Viewer.Tests
 {
     public class LoginStatusRuleTests
     {
-        static readonly string[] RememberedLogin =
-        {
-            "type Username parent1", "type Password Password1!", "tap Login",
-            "type PIN 1234", "tap Continue", "type PIN 1234", "tap Continue", "tap Got It",
-        };
-
         [Fact]
         public async Task ThePinIsAskedOnlyAfter120SecondsAway()
         {
             await using var session = await PhoneSession.Start();
-            session.Run(RememberedLogin);
+            session.Run(PhoneSession.RememberedLogin);
 
             var run = session.Run("type PIN 1234", "tap Continue", "pause", "resume", "pause", "wait 121", "resume");
 
@@ -30,7 +24,7 @@ namespace DALDAREX.Viewer.Tests
         public async Task AStoredLoginCountAtTheAllowanceCountsAsLoggedOut()
         {
             await using var session = await PhoneSession.Start();
-            session.Run(RememberedLogin);
+            session.Run(PhoneSession.RememberedLogin);
             var preferences = Directory.GetFiles(session.DeviceData, "*.json", SearchOption.AllDirectories).Single(x => File.ReadAllText(x).Contains("CurrentUser"));
             var stored = JsonNode.Parse(File.ReadAllText(preferences));
             var user = JsonNode.Parse((string)stored["CurrentUser"]);

@@ -17,6 +17,13 @@ namespace DALDAREX.Viewer.Tests
         readonly WebApplication backend;
         public readonly string DeviceData = Path.Combine(Path.GetTempPath(), "daldarex-test-" + Guid.NewGuid().ToString("N"));
 
+        // parent1 logs in with Remember me on and creates the PIN 1234.
+        public static readonly string[] RememberedLogin =
+        {
+            "type Username parent1", "type Password Password1!", "tap Login",
+            "type PIN 1234", "tap Continue", "type PIN 1234", "tap Continue", "tap Got It",
+        };
+
         PhoneSession(WebApplication backend)
         {
             this.backend = backend;

@@ -5,17 +5,11 @@ namespace DALDAREX.Viewer.Tests
 {
     public class ReturnTests
     {
-        static readonly string[] RememberedLogin =
-        {
-            "type Username parent1", "type Password Password1!", "tap Login",
-            "type PIN 1234", "tap Continue", "type PIN 1234", "tap Continue", "tap Got It",
-        };
-
         [Fact]
         public async Task ARememberedUserComingBackIsAskedForThePin()
         {
             await using var session = await PhoneSession.Start();
-            session.Run(RememberedLogin);
+            session.Run(PhoneSession.RememberedLogin);
 
             var run = session.Run("type PIN 9999", "tap Continue", "tap OK", "type PIN 1234", "tap Continue");
 
@@ -38,7 +32,7 @@ namespace DALDAREX.Viewer.Tests
         public async Task TheFingerprintUnlocksWhenTurnedOnInTheMenu()
         {
             await using var session = await PhoneSession.Start();
-            session.Run(RememberedLogin);
+            session.Run(PhoneSession.RememberedLogin);
             session.Run("type PIN 1234", "tap Continue", "tap menu", "tap swEnableBioAuth");
 
             var run = session.Run("finger wrong", "finger ok");
@@ -53,7 +47,7 @@ namespace DALDAREX.Viewer.Tests
         public async Task LogoutForgetsTheAccountAndItsPin()
         {
             await using var session = await PhoneSession.Start();
-            session.Run(RememberedLogin);
+            session.Run(PhoneSession.RememberedLogin);
 
             var run = session.Run("type PIN 1234", "tap Continue", "tap menu", "tap Logout");
             var again = session.Run("type Username parent1", "type Password Password1!", "tap Login");
