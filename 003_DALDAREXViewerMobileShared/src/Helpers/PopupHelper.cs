@@ -11,7 +11,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Helpers
     {
         public static Task ShowScreenshotPopup()
         {
-            return PopupNavigation.Instance.PushAsync(new SuccessPopup("Screenshot Detected", "Screenshots of the classroom stream are not allowed. You have been logged out and your preschool has been notified."));
+            return PopupNavigation.Instance.PushAsync(new SuccessPopup("Screenshot Detected", "Screenshots of the classroom stream are not allowed. Taking one while logged in ends your session and is reported to your preschool."));
         }
 
         public static Task ShowScreenRecordingPopup()
