@@ -51,7 +51,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
         }
 
         /// <summary>
-        /// A Family user type marks this as a relative registration.
+        /// A Relative user type marks this as a relative registration.
         /// </summary>
         public void SetRegistration(RegisterUserCommand registration, int bubbleCount)
         {
