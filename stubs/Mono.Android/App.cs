@@ -152,12 +152,6 @@ namespace Android.App
             DoResume();
         });
 
-        public void PerformCreate(Bundle savedInstanceState = null) => MainLoop.Invoke(() => DoCreate(savedInstanceState));
-        public void PerformStart() => MainLoop.Invoke(DoStart);
-        public void PerformResume() => MainLoop.Invoke(DoResume);
-        public void PerformPause() => MainLoop.Invoke(DoPause);
-        public void PerformStop() => MainLoop.Invoke(DoStop);
-
         // Home button or another app: pause and stop. Back to the app: restart, start and resume.
         public void MoveToBackground() => MainLoop.Invoke(() =>
         {

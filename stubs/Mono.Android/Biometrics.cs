@@ -18,9 +18,8 @@ namespace Android.Hardware.Biometrics
 
     public class BiometricManager : Java.Lang.Object
     {
-        // The sensor's state on this phone; a test may take the fingerprint away.
-        public static BiometricCode SensorState { get; set; } = BiometricCode.Success;
-        public BiometricCode CanAuthenticate() => SensorState;
+        // The phone has a sensor with a finger enrolled.
+        public BiometricCode CanAuthenticate() => BiometricCode.Success;
     }
 
     public class BiometricPrompt : Java.Lang.Object
@@ -48,7 +47,6 @@ namespace Android.Hardware.Biometrics
         public string Subtitle { get; }
         public string Description { get; }
         public string NegativeButtonText { get; }
-        public string HelpText { get; private set; }
 
         public void Authenticate(CancellationSignal cancel, IExecutor executor, AuthenticationCallback callback)
         {
@@ -80,23 +78,11 @@ namespace Android.Hardware.Biometrics
             {
                 return false;
             }
-            HelpText = "Not recognized";
             Deliver(c => c.OnAuthenticationFailed());
             if (++failures >= MaxFailures && Close())
             {
                 Deliver(c => c.OnAuthenticationError(BiometricErrorCode.Lockout, new Java.Lang.String("Too many attempts. Try again later.")));
             }
-            return true;
-        });
-
-        public bool Help(BiometricAcquiredStatus status, string text) => MainLoop.Invoke(() =>
-        {
-            if (Showing != this)
-            {
-                return false;
-            }
-            HelpText = text;
-            Deliver(c => c.OnAuthenticationHelp(status, new Java.Lang.String(text)));
             return true;
         });
 

@@ -28,17 +28,6 @@ namespace Xamarin.Forms.Platform.Android
 
         public static bool IsMainThread => Thread.CurrentThread == LoopThread;
 
-        public static int PendingCount
-        {
-            get
-            {
-                lock (Gate)
-                {
-                    return Queue.Count;
-                }
-            }
-        }
-
         public static int HttpRequestsInFlight => Volatile.Read(ref httpInFlight);
 
         public static void Post(Action action)

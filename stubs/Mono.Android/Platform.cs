@@ -180,8 +180,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public static Platform Current { get; private set; }
-        public static IReadOnlyDictionary<VisualElement, IVisualElementRenderer> Renderers => RendererMap;
-        public static Uri OpenedUri { get; internal set; }
         public AViewGroup RootView { get; }
         public Page Page { get; private set; }
         public IReadOnlyList<Page> ModalStack => modalStack.ToList();
@@ -672,7 +670,9 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage(Path.Combine(global::Android.App.Application.DataFolder, "isolated"));
-        public void OpenUriAction(Uri uri) => Platform.OpenedUri = uri;
+        public void OpenUriAction(Uri uri)
+        {
+        }
 
         // Real time: the callback runs on the main loop after each interval while it returns true.
         public void StartTimer(TimeSpan interval, Func<bool> callback)

@@ -95,8 +95,17 @@ namespace Phone
                     {
                         return "no fingerprint prompt is showing";
                     }
-                    var accepted = rest == "ok" ? prompt.Succeed() : rest == "wrong" ? prompt.Fail() : throw new ArgumentException("finger ok or finger wrong");
-                    return rest == "ok" ? "finger recognised" : "finger not recognised";
+                    if (rest == "ok")
+                    {
+                        prompt.Succeed();
+                        return "finger recognised";
+                    }
+                    if (rest == "wrong")
+                    {
+                        prompt.Fail();
+                        return "finger not recognised";
+                    }
+                    throw new ArgumentException("finger ok or finger wrong");
                 default:
                     return "unknown command. " + Help;
             }
