@@ -22,8 +22,6 @@ namespace Phone
         readonly List<ScreenItem> items = new List<ScreenItem>();
         readonly Dictionary<Element, string> names = new Dictionary<Element, string>();
 
-        public IReadOnlyList<ScreenItem> Items => items;
-
         public string Text => string.Join(Environment.NewLine, items.Where(x => x.Line != null).Select(x => x.Line));
 
         // Items taps may reach: only the topmost layer (alert, prompt, popup, page) answers touches.
@@ -105,8 +103,8 @@ namespace Phone
 
         static bool OnScreen(VisualElement element, Page page)
         {
-            // Bounds are relative to the parent: add them up, with translations and scrolling,
-            // and look whether any of the element lies inside the page.
+            // Bounds are relative to the parent: add them up, with translations, and look whether
+            // any of the element lies inside the page. What a scroll view holds counts as shown.
             double x = 0, y = 0;
             for (Element e = element; e != null && e != page; e = e.Parent)
             {
