@@ -4,9 +4,6 @@ namespace ViewerApi;
 
 public static class ViewerApiServer
 {
-    // The store of the most recently built server (each Build loads data.json afresh).
-    public static ViewerStore Store { get; private set; }
-
     // A valid 1x1 grey PNG, answered for every still image and thumbnail.
     public static readonly byte[] PlaceholderPng = Convert.FromBase64String(
         "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR42mM4AAAAwgDB/9Yt3AAAAABJRU5ErkJggg==");
@@ -29,7 +26,6 @@ public static class ViewerApiServer
         builder.Services.Configure<RouteHandlerOptions>(o => o.ThrowOnBadRequest = true);
         var store = ViewerStore.Load(Path.Combine(AppContext.BaseDirectory, "data.json"), builder.Configuration["min-version"]);
         builder.Services.AddSingleton(store);
-        Store = store;
 
         var app = builder.Build();
         app.Use(async (context, next) =>

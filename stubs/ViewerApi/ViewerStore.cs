@@ -95,7 +95,6 @@ public sealed class ViewerStore
     public List<UserRecord> Users { get; set; } = [];
     public List<Country> Countries { get; set; } = [];
 
-    public List<string> Log { get; } = [];
     public List<SessionReport> SessionReports { get; } = [];
     public List<CameraAccessRequest> CameraAccessRequests { get; } = [];
     public List<SupportTicket> SupportTickets { get; } = [];
@@ -119,7 +118,6 @@ public sealed class ViewerStore
         {
             list.Add(item);
             var line = $"recorded {kind} {JsonSerializer.Serialize(item, Json)}";
-            Log.Add(line);
             Console.WriteLine(line);
         }
         return item;
