@@ -73,6 +73,7 @@ namespace Android.App
         public static Activity Current { get; private set; }
         public LifecycleStage Stage { get; private set; }
         public Window Window { get; } = new Window();
+        public IWindowManager WindowManager => PhoneWindowManager.Instance;
         public ActionBar ActionBar { get; } = new ActionBar();
         public View ContentView { get; private set; }
         public bool IsFinishing { get; private set; }

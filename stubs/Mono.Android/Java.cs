@@ -1,5 +1,5 @@
 // Plain stand-in of the Java and Xamarin.Android runtime types (Java.Lang, Java.Util.Concurrent,
-// Android.Runtime) for running the app off a device.
+// Java.Util.Functions, Android.Runtime) for running the app off a device.
 using System;
 
 namespace Java.Lang
@@ -36,6 +36,19 @@ namespace Java.Lang
         public override string ToString() => value;
     }
 
+    public sealed class Integer : Object
+    {
+        readonly int value;
+
+        Integer(int value)
+        {
+            this.value = value;
+        }
+
+        public static Integer ValueOf(int i) => new Integer(i);
+        public int IntValue() => value;
+    }
+
     public interface IRunnable
     {
         void Run();
@@ -59,6 +72,14 @@ namespace Java.Util.Concurrent
     public interface IExecutor
     {
         void Execute(Java.Lang.IRunnable command);
+    }
+}
+
+namespace Java.Util.Functions
+{
+    public interface IConsumer
+    {
+        void Accept(Java.Lang.Object t);
     }
 }
 

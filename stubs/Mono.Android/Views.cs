@@ -12,6 +12,8 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.Runtime;
+using Java.Util.Concurrent;
+using Java.Util.Functions;
 using Xamarin.Forms.Platform.Android;
 
 namespace Android.Views
@@ -31,6 +33,52 @@ namespace Android.Views
         public WindowManagerFlags Flags { get; private set; }
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
+    }
+
+    public enum ScreenRecordingState { NotVisible = 0, Visible = 1 }
+
+    public interface IWindowManager
+    {
+        int AddScreenRecordingCallback(IExecutor executor, IConsumer callback);
+
+        void RemoveScreenRecordingCallback(IConsumer callback);
+    }
+
+    // The phone's window manager: it knows whether the screen is being recorded and tells each
+    // registered callback of a change.
+    public sealed class PhoneWindowManager : Java.Lang.Object, IWindowManager
+    {
+        readonly List<(IExecutor Executor, IConsumer Callback)> recordingCallbacks = new List<(IExecutor, IConsumer)>();
+        ScreenRecordingState recordingState;
+
+        public static PhoneWindowManager Instance { get; } = new PhoneWindowManager();
+
+        public int AddScreenRecordingCallback(IExecutor executor, IConsumer callback)
+        {
+            recordingCallbacks.Add((executor, callback));
+            return (int)recordingState;
+        }
+
+        public void RemoveScreenRecordingCallback(IConsumer callback)
+        {
+            recordingCallbacks.RemoveAll(c => c.Callback == callback);
+        }
+
+        // The user starts or stops recording the screen. Returns whether a callback heard of it.
+        public bool SetRecording(bool recording) => MainLoop.Invoke(() =>
+        {
+            var state = recording ? ScreenRecordingState.Visible : ScreenRecordingState.NotVisible;
+            if (state == recordingState)
+            {
+                return false;
+            }
+            recordingState = state;
+            foreach (var (executor, callback) in recordingCallbacks.ToList())
+            {
+                executor.Execute(new Java.Lang.Runnable(() => callback.Accept(Java.Lang.Integer.ValueOf((int)state))));
+            }
+            return recordingCallbacks.Count > 0;
+        });
     }
 
     public interface ISurfaceHolder

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using Android.Content.Res;
 using Android.Hardware.Biometrics;
+using Android.Views;
 using DALDAREX.Viewer.Mobile.Droid.Configuration;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -15,7 +16,7 @@ namespace Phone
 {
     public class Phone
     {
-        public const string Help = "commands: screen, tap TARGET, type TARGET TEXT, pick TARGET ITEM, back, wait SECONDS, pause, resume, rotate landscape|portrait, network off|on, screenshot, finger ok|wrong, quit";
+        public const string Help = "commands: screen, tap TARGET, type TARGET TEXT, pick TARGET ITEM, back, wait SECONDS, pause, resume, rotate landscape|portrait, network off|on, screenshot, record on|off, finger ok|wrong, quit";
 
         readonly MainActivity activity = new MainActivity();
         PopupPage[] shownPopups = new PopupPage[0];
@@ -89,6 +90,9 @@ namespace Phone
                     return "network " + rest;
                 case "screenshot":
                     return activity.ReportScreenCapture() ? "screenshot taken" : "screenshot taken; the app did not hear of it";
+                case "record":
+                    var heard = PhoneWindowManager.Instance.SetRecording(rest == "on" ? true : rest == "off" ? false : throw new ArgumentException("record on or record off"));
+                    return "screen recording " + rest + (heard ? "" : "; the app did not hear of it");
                 case "finger":
                     var prompt = BiometricPrompt.Showing;
                     if (prompt == null)

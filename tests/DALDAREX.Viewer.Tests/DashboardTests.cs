@@ -85,6 +85,22 @@ namespace DALDAREX.Viewer.Tests
         }
 
         [Fact]
+        public async Task ScreenRecordingWarnsOnlyWhileLoggedIn()
+        {
+            await using var session = await PhoneSession.Start();
+
+            var run = session.Run(
+                "record on", "type Username parent1", "type Password Password1!", "tap Remember me", "tap Login", "tap Close", "tap Got It",
+                "record off", "record on");
+
+            Assert.DoesNotContain("--- popup ---", run.After("record on"));
+            Assert.Contains("--- popup ---\nScreen Recording Detected", run.After("tap Login"));
+            Assert.Contains("--- popup ---\nStream Shield", run.After("tap Close"));
+            Assert.DoesNotContain("--- popup ---", run.After("record off"));
+            Assert.Contains("--- popup ---\nScreen Recording Detected", run.Last);
+        }
+
+        [Fact]
         public async Task OfflineTheAppSaysSoAndSendsNothing()
         {
             await using var session = await PhoneSession.Start();

@@ -1,8 +1,10 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
+using Android.Views;
 using DALDAREX.Viewer.Mobile.Droid.PlatformServices;
 using DALDAREX.Viewer.Mobile.Shared.PlatformServices;
+using Java.Util.Functions;
 using Plugin.CurrentActivity;
 using SimpleInjector;
 using Xamarin.Forms;
@@ -12,12 +14,13 @@ namespace DALDAREX.Viewer.Mobile.Droid.Configuration
 {
     /// <summary>
     /// Starts Forms, registers the Android services, loads the shared App and reports pause, resume
-    /// and screen captures to it.
+    /// and screen captures and recordings to it.
     /// </summary>
     [Activity(Label = "DALDAREX Viewer", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class MainActivity : FormsAppCompatActivity
     {
         private readonly ScreenCaptureCallback screenCaptureCallback = new ScreenCaptureCallback();
+        private readonly ScreenRecordingCallback screenRecordingCallback = new ScreenRecordingCallback();
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -44,6 +47,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Configuration
 
             // Android reports captures only while the activity is visible.
             RegisterScreenCaptureCallback(MainExecutor, screenCaptureCallback);
+            App.IsDeviceRecording = WindowManager.AddScreenRecordingCallback(MainExecutor, screenRecordingCallback) == (int)ScreenRecordingState.Visible;
         }
 
         protected override void OnResume()
@@ -61,6 +65,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Configuration
         protected override void OnStop()
         {
             UnregisterScreenCaptureCallback(screenCaptureCallback);
+            WindowManager.RemoveScreenRecordingCallback(screenRecordingCallback);
             base.OnStop();
         }
 
@@ -70,6 +75,19 @@ namespace DALDAREX.Viewer.Mobile.Droid.Configuration
             public async void OnScreenCaptured()
             {
                 await App.ScreenshotAlert();
+            }
+        }
+
+        private class ScreenRecordingCallback : Java.Lang.Object, IConsumer
+        {
+            // Receives the new recording state, boxed, on the main thread.
+            public async void Accept(Java.Lang.Object state)
+            {
+                App.IsDeviceRecording = ((Java.Lang.Integer)state).IntValue() == (int)ScreenRecordingState.Visible;
+                if (App.IsDeviceRecording)
+                {
+                    await App.ScreenRecordingAlert();
+                }
             }
         }
     }
