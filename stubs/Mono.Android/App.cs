@@ -95,8 +95,6 @@ namespace Android.App
             }
         }
 
-        public int ScreenCaptureCallbackCount => captureCallbacks.Count;
-
         public void SetContentView(View view)
         {
             ContentView?.DispatchDetachedFromWindow();
