@@ -47,6 +47,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Cameras
 
 				UpdatePadding();
 
+				adapter = new RecyclerViewAdapter(Context, e.NewElement.Cameras);
 				Adapter.ItemClick += OnItemClicked;
 				recyclerView.SetAdapter(Adapter);
 				SetNativeControl(recyclerView);

@@ -93,6 +93,11 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Cameras
 
                 ImageService.Instance.LoadUrl(camera.ThumbnailUrl).Into(vh.Image);
             }
+            else
+            {
+                // A recycled holder would otherwise keep the previous camera's thumbnail.
+                vh.Image.SetImageBitmap(null);
+            }
 
             vh.CameraName.Text = camera.RoomName;
         }

@@ -832,7 +832,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Video
             MessagingCenter.Unsubscribe<MainActivity>(this, MessageCenterKeys.AndroidOnPause);
             MessagingCenter.Unsubscribe<MainActivity>(this, MessageCenterKeys.AndroidOnResume);
             MessagingCenter.Unsubscribe<DashboardPage>(this, MessageCenterKeys.SessionEnded);
-            MessagingCenter.Unsubscribe<SupportView>(this, MessageCenterKeys.TogglePortraitOrientationLock);
+            MessagingCenter.Unsubscribe<SupportView, bool>(this, MessageCenterKeys.TogglePortraitOrientationLock);
 
             streamShieldLayout.Click -= StreamShieldClicked;
             fadeAnimation.AnimationEnd -= FadeAnimationCompleted;

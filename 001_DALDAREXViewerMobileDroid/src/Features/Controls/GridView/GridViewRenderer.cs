@@ -60,6 +60,13 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 		{
 			base.OnElementChanged(e);
 
+			// Without a new element nothing is built; the old element's handlers are still removed.
+			if (e.NewElement == null)
+			{
+				Unbind(e.OldElement);
+				return;
+			}
+
 			// A new native grid is built on every call, including the rebuild from
 			// OnConfigurationChanged.
 			var grid = new Android.Widget.GridView(Forms.Context);
@@ -83,8 +90,8 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 
 			grid.SetPadding(Convert.ToInt32(Element.Padding.Left), Convert.ToInt32(Element.Padding.Top), Convert.ToInt32(Element.Padding.Right), Convert.ToInt32(Element.Padding.Bottom));
 			grid.SetBackgroundColor(Element.BackgroundColor.ToAndroid());
-			grid.SetHorizontalSpacing(Convert.ToInt32(Element.RowSpacing));
-			grid.SetVerticalSpacing(Convert.ToInt32(Element.ColumnSpacing));
+			grid.SetHorizontalSpacing(Convert.ToInt32(Element.ColumnSpacing));
+			grid.SetVerticalSpacing(Convert.ToInt32(Element.RowSpacing));
 
 			// Handlers move from the old element to the new one. When both are the same element,
 			// as after a configuration change, this still leaves exactly one subscription.
@@ -135,7 +142,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 				return;
 
 			if (Element.ItemsSource is INotifyCollectionChanged)
-				((INotifyCollectionChanged)Element.ItemsSource).CollectionChanged -= DataCollectionChanged;
+				((INotifyCollectionChanged)Element.ItemsSource).CollectionChanged += DataCollectionChanged;
 		}
 
 		private void ElementPropertyChanging(object sender, Xamarin.Forms.PropertyChangingEventArgs e)
@@ -144,7 +151,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 				return;
 
 			if (Element.ItemsSource is INotifyCollectionChanged)
-				((INotifyCollectionChanged)Element.ItemsSource).CollectionChanged += DataCollectionChanged;
+				((INotifyCollectionChanged)Element.ItemsSource).CollectionChanged -= DataCollectionChanged;
 		}
 
 		private void DataCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
