@@ -51,9 +51,10 @@ public class App : Application
 
         mediator = container.GetInstance<IAsyncMediator>();
         storageService = container.GetInstance<IKeyValueStorageService>();
+        // Starts from the current network access and follows each change.
+        IsConnected = Connectivity.NetworkAccess == NetworkAccess.Internet;
         Connectivity.ConnectivityChanged += (sender, args) =>
         {
-            // Updated only when connectivity changes, so it stays false until the first event.
             IsConnected = args.NetworkAccess == NetworkAccess.Internet;
         };
 
@@ -101,11 +102,12 @@ public class App : Application
 
     #region Alert 
 
-    public static void ShowDialog(string title, string message, string cancel)
+    public static void ShowDialog(string title, string message, string cancel, Action cancelAction = null)
     {
-        Device.BeginInvokeOnMainThread(() =>
+        Device.BeginInvokeOnMainThread(async () =>
         {
-            RootPage.DisplayAlert(title, message, cancel);
+            await RootPage.DisplayAlert(title, message, cancel);
+            cancelAction?.Invoke();
         });
     }
 

@@ -12,7 +12,8 @@ using Xunit;
 
 namespace DALDAREX.Viewer.Tests
 {
-    // Each case answers with its own status, as the backend would on that failure.
+    // Each case answers with its own status, as the backend would on that failure; 201 comes with
+    // an empty body.
     public class ApiServiceTests : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
@@ -40,7 +41,7 @@ namespace DALDAREX.Viewer.Tests
                 var path = context.Request.Url.AbsolutePath.Trim('/');
                 requests.Add(path);
                 context.Response.StatusCode = int.Parse(path);
-                var body = Encoding.UTF8.GetBytes("{\"Result\":false,\"ValidationFailures\":[{\"PropertyName\":\"Username\",\"ErrorMessage\":\"This username is already taken.\"}]}");
+                var body = path == "201" ? new byte[0] : Encoding.UTF8.GetBytes("{\"Result\":false,\"ValidationFailures\":[{\"PropertyName\":\"Username\",\"ErrorMessage\":\"This username is already taken.\"}]}");
                 await context.Response.OutputStream.WriteAsync(body);
                 context.Response.Close();
             }
@@ -66,6 +67,16 @@ namespace DALDAREX.Viewer.Tests
 
             Assert.True(answer.HasErrors);
             Assert.Equal("This username is already taken.", answer.ValidationFailures[0].ErrorMessage);
+            Assert.Empty(alerts.Messages);
+        }
+
+        [Fact]
+        public async Task APlainPostReachesTheCallerWithoutABody()
+        {
+            var succeeded = false;
+            await service.Post("201", new { Username = "parent1" }, () => succeeded = true);
+
+            Assert.True(succeeded);
             Assert.Empty(alerts.Messages);
         }
 

@@ -14,10 +14,14 @@ namespace DALDAREX.Viewer.Tests
             await using var session = await PhoneSession.Start();
             session.Run(PhoneSession.RememberedLogin);
 
-            var run = session.Run("type PIN 1234", "tap Continue", "pause", "resume", "pause", "wait 121", "resume");
+            var run = session.Run("type PIN 1234", "tap Continue", "pause", "resume", "pause", "wait 121", "resume",
+                "pause", "wait 121", "resume", "type PIN 1234", "tap Continue");
 
             Assert.DoesNotContain("Enter your PIN", run.After("resume"));
             Assert.Contains("Enter your PIN", run.After("resume", 1));
+            // Away again while the PIN page shows: one PIN still unlocks.
+            Assert.Contains("Infants", run.Last);
+            Assert.DoesNotContain("Enter your PIN", run.Last);
         }
 
         [Fact]

@@ -21,16 +21,17 @@ namespace DALDAREX.Viewer.Tests
 
             var run = session.Run(new[] { "tap Register", "type First Name Ann", "type Last Name Lee", "tap +", "tap Next" }
                 .Concat(Details)
-                .Concat(new[] { "type Username annlee", "type Password secret1", "type Child #1 Max Lee", "type Child #2 Mia Lee" })
+                .Concat(new[] { "back", "tap Next", "type Username annlee", "type Password secret1", "type Child #1 Max Lee", "type Child #2 Mia Lee" })
                 .Concat(Preschool)
                 .Concat(new[] { "tap Terms of Service", "tap Done", "tap Privacy Policy", "tap Done", "tap Next", "tap Toddlers", "tap Pre-K", "tap Done", "tap Awesome!" })
                 .ToArray());
 
             Assert.Contains("{Country: US}", run.After("tap Next"));
             Assert.Contains("[Child #2: First and Last name: ]", run.After("tap Next", 1));
+            Assert.Contains("{Country: US} (2 choices)\n{State: Louisiana} (51 choices)", run.After("back"));
             Assert.Contains("== Terms of Service ==", run.After("tap Terms of Service"));
             Assert.Contains("== Your Account ==", run.After("tap Done"));
-            Assert.Contains("(Select Above)", run.After("tap Next", 2));
+            Assert.Contains("(Select Above)", run.After("tap Next", 3));
             Assert.Contains("Your account is now being processed and pending approval.", run.After("tap Done", 2));
             Assert.Contains("== Login ==", run.Last);
             var registration = session.Backend.Registrations.Single();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DALDAREX.Viewer.Mobile.Shared.Features.Support;
 using DALDAREX.Viewer.Mobile.Shared.PlatformServices;
 using Xunit;
@@ -36,7 +37,7 @@ namespace DALDAREX.Viewer.Tests
         [Fact]
         public void ARequestYesterdayAllowsOneToday()
         {
-            storage.Store("LastRoomRequestSubmission", DateTime.Now.AddDays(-1).ToString("d"));
+            storage.Store("LastRoomRequestSubmission", DateTime.Now.AddDays(-1).ToString("d", CultureInfo.InvariantCulture));
 
             Assert.True(throttle.CanSendRequest(SupportRequestType.RoomRequest));
             Assert.False(throttle.CanSendRequest(SupportRequestType.RoomRequest));

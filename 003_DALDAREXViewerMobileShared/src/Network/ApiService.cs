@@ -172,6 +172,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Network
 	        }
 
 	        TResult result;
+	        var deserializationFailed = false;
 
             // Byte-array results skip JSON and get the raw response bytes.
             if (typeof(TResult) == typeof(byte[]))
@@ -186,16 +187,17 @@ namespace DALDAREX.Viewer.Mobile.Shared.Network
                     {
                         // Marking the error handled stops Json.NET from throwing. Each error
                         // raises OnRequestError again, so one bad body can fire ErrorReceived
-                        // several times.
+                        // several times, and the partial result is not passed on.
                         args.ErrorContext.Handled = true;
+                        deserializationFailed = true;
                         OnRequestError(response);
                     }
                 });
             }
 
 	        // An empty or "null" body deserializes to null, so successAction is skipped even on
-	        // 200.
-	        if(result != null)
+	        // 200, except for a plain post, which reads no result.
+	        if((result != null || typeof(TResult) == typeof(object)) && !deserializationFailed)
 	        {
 		        successAction?.Invoke(result);
 		        OnRequestSuccess(request, result);

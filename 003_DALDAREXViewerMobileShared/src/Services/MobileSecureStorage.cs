@@ -79,7 +79,9 @@ namespace DALDAREX.Viewer.Mobile.Shared.Services
         {
             try
             {
-                return await Xamarin.Essentials.SecureStorage.GetAsync(key);
+                // Resumes off the caller's context, so the synchronous AccountExists and
+                // GetAccount can wait on it from the UI thread.
+                return await Xamarin.Essentials.SecureStorage.GetAsync(key).ConfigureAwait(false);
             }
             catch (Exception)
             {

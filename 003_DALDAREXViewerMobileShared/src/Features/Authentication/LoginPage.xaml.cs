@@ -32,15 +32,6 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Authentication {
 				this.ShowPinCreationScreen(e);
 			};
 
-			// Alerts can arrive from other threads, so they are shown on the main thread. The
-			// subscription is made in the constructor but removed in OnDisappearing, so the page
-			// stops getting alerts after it is hidden once.
-			MessagingCenter.Subscribe<ShowAlertViewCommandHandler, ShowAlertViewCommand>(this, MessageCenterKeys.ShowAlertView, (sender, command) => {
-				Device.BeginInvokeOnMainThread(() => {
-					this.alertView.Show(command.Title, command.Message, command.CancelTitle, command.CancelAction);
-				});
-			}, null);
-
 			btnRememberMe.GestureRecognizers.Add(new TapGestureRecognizer() {
 				Command = new Command(this.ToggleRememberMe)
 			});
@@ -62,6 +53,17 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Authentication {
 
 			// Modal with no animation, so the PIN page covers the login page at once.
 			await Navigation.PushModalAsync(pinPage, false);
+		}
+
+		protected override void OnAppearing() {
+			base.OnAppearing();
+			// Alerts can arrive from other threads, so they are shown on the main thread. The
+			// subscription is made on each appearance and removed in OnDisappearing.
+			MessagingCenter.Subscribe<ShowAlertViewCommandHandler, ShowAlertViewCommand>(this, MessageCenterKeys.ShowAlertView, (sender, command) => {
+				Device.BeginInvokeOnMainThread(() => {
+					this.alertView.Show(command.Title, command.Message, command.CancelTitle, command.CancelAction);
+				});
+			}, null);
 		}
 
 		protected override void OnDisappearing() {

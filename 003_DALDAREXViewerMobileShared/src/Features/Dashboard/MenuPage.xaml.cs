@@ -18,15 +18,18 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
         readonly IAsyncMediator mediator;
         readonly IBiometric biometric;
 
+        GestureRecognizer loginCountGestureRecognizer;
+        GestureRecognizer sessionWindowGestureRecognizer;
+
         /// <summary>
-        /// Each get builds a new recognizer, so the instance removed later is never the one that
-        /// was added.
+        /// The recognizer is built on the first get and kept, so OnDisappearing removes the
+        /// instance that OnAppearing added.
         /// </summary>
         protected GestureRecognizer LoginCountGestureRecognizer
         {
             get
             {
-                return new TapGestureRecognizer
+                return loginCountGestureRecognizer ?? (loginCountGestureRecognizer = new TapGestureRecognizer
                 {
                     Command = new Command((x) =>
                     {
@@ -35,7 +38,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
                         // reopens the menu when it is dismissed.
                         mediator.ExecuteAsync(new ShowAlertViewCommand { Title = "Login Allowance", Message = "The Login Allowance feature is designed to accommodate the available bandwidth/Internet speeds at your school, to optimize end user viewing quality, and for best security practices. Your daily login allowance is set by your Preschool. Please contact your School’s administration for further information.", CancelAction = OnOpenMenu });
                     })
-                };
+                });
             }
         }
 
@@ -43,14 +46,14 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
         {
             get
             {
-                return new TapGestureRecognizer
+                return sessionWindowGestureRecognizer ?? (sessionWindowGestureRecognizer = new TapGestureRecognizer
                 {
                     Command = new Command((x) =>
                     {
                         OnCloseMenu();
                         mediator.ExecuteAsync(new ShowAlertViewCommand { Title = "Session Window", Message = "A Session Window is similar to an online banking session, your account will be timed out to assure no video feed is left unchecked in a public venue. Your allotted viewing time is set by your Preschool. Please contact your School’s administration for further information.", CancelAction = OnOpenMenu });
                     })
-                };
+                });
             }
         }
 
@@ -187,7 +190,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
         {
             base.OnDisappearing();
 
-            loginCountContainer.GestureRecognizers.Remove(LoginCountGestureRecognizer);
+            btnLoginAllowanceInfo.GestureRecognizers.Remove(LoginCountGestureRecognizer);
             loginCountContainer.GestureRecognizers.Remove(LoginCountGestureRecognizer);
 
             btnSessionWindowInfo.GestureRecognizers.Remove(SessionWindowGestureRecognizer);

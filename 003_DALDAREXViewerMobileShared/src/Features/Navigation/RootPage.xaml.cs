@@ -6,6 +6,7 @@ using DALDAREX.Viewer.Mobile.Shared.Mediator;
 using DALDAREX.Viewer.Mobile.Shared.PlatformServices;
 using DALDAREX.Viewer.Mobile.Shared.Resolver;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -62,9 +63,9 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Navigation
             // If the status hasnt changed, do nothing unless logged in, the pin page isnt displayed and the timeout was reached.
             if (loginStatus.Result == CurrentLoginStatus)
             {
-                // Reaching this with LoggedIn assumes a page has already been switched in. The PIN
-                // check is skipped while PinPage is current, so the PIN is not asked for twice.
-                if (CurrentLoginStatus == LoginStatus.LoggedIn && currentPage.GetType() != typeof(PinPage) && timeoutReached)
+                // The PIN check is skipped while PinPage is the topmost modal page, so the PIN is not
+                // asked for twice.
+                if (CurrentLoginStatus == LoginStatus.LoggedIn && Navigation.ModalStack.LastOrDefault()?.GetType() != typeof(PinPage) && timeoutReached)
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {

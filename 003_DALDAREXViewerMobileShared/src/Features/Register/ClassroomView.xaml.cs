@@ -20,15 +20,17 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
         }
 
         public static readonly BindableProperty ClassroomNameProperty =
-            BindableProperty.Create(nameof(RoomName), typeof(string), typeof(ClassroomView), string.Empty, defaultBindingMode: BindingMode.TwoWay);
+            BindableProperty.Create(nameof(RoomName), typeof(string), typeof(ClassroomView), string.Empty, defaultBindingMode: BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((ClassroomView)bindable).RoomName = (string)newValue);
 
         public static readonly BindableProperty IsSelectedProperty =
-            BindableProperty.Create(nameof(IsSelected), typeof(bool), typeof(ClassroomView), false, defaultBindingMode: BindingMode.TwoWay);
+            BindableProperty.Create(nameof(IsSelected), typeof(bool), typeof(ClassroomView), false, defaultBindingMode: BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((ClassroomView)bindable).IsSelected = (bool)newValue);
 
         public string RoomName
         {
-            // The getter reads the view model rather than the bindable property. The setter
-            // updates both so they stay the same.
+            // The getter reads the view model rather than the bindable property. The setter, which
+            // a binding reaches through propertyChanged, updates both so they stay the same.
             get { return viewModel.RoomName; }
             set
             {
@@ -43,7 +45,10 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
             set
             {
                 SetValue(IsSelectedProperty, value);
-                viewModel.IsSelected = value;
+                if (viewModel.IsSelected != value)
+                {
+                    viewModel.ToggleClassroomSelected();
+                }
             }
         }
     }

@@ -261,19 +261,20 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 
         /// <summary>
         /// The base class fills countries and territories. Only their labels are added here for the
-        /// pickers. The lists are appended to, not replaced, so a second call adds duplicates.
+        /// pickers, and only while a list is empty, so a return to the page keeps the lists and
+        /// their selections.
         /// </summary>
         public override async Task LoadLocations()
         {
             await base.LoadLocations();
             
-            if (countries != null)
+            if (countries != null && !Countries.Any())
             {
                 Countries.AddRange(
                     countries.Select(x => x.Label));
             }
 
-            if (territories != null)
+            if (territories != null && !Territories.Any())
             {
                 Territories.AddRange(
                     territories.Cast<OptionItem<int>>().Select(x => x.Label));

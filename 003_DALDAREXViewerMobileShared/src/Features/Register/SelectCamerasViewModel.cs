@@ -150,9 +150,9 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 		private void Filter()
 		{
 			// The match is a case-insensitive substring check on the trimmed filter. For example,
-			// "  Bab " matches "Baby Room". Cameras with no room name never match, and an empty
-			// filter matches every named room.
-			var filteredRooms = Cameras.Where(x => x.RoomName?.ToLower().Contains(FilterText?.Trim().ToLower()) ?? false);
+			// "  Bab " matches "Baby Room". Cameras with no room name never match, and an empty or
+			// null filter matches every named room.
+			var filteredRooms = Cameras.Where(x => x.RoomName?.ToLower().Contains(FilterText?.Trim().ToLower() ?? string.Empty) ?? false);
 
 			FilteredCameras.ReplaceRange(filteredRooms);
 		}

@@ -76,25 +76,35 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             IsBusy = true;
             DialogService.ShowLoading("Loading Cameras");
 
-            // A room starts selected when the user already has a camera with the same id.
-            var usersCams = App.CurrentUserState.Cameras.OrderBy(x => x.RoomName).ToList();
-            var user = await AccountService.GetAccountAsync();
-            var cams = await Mediator.RequestAsync(new GetAvailableRoomsQuery(App.CurrentUserState.Center, user.Username));
-            foreach (var camera in cams)
+            try
             {
-                Cameras.Add(new CameraViewModel(Mediator)
+                // A room starts selected when the user already has a camera with the same id.
+                var usersCams = App.CurrentUserState.Cameras.OrderBy(x => x.RoomName).ToList();
+                var user = await AccountService.GetAccountAsync();
+                var cams = await Mediator.RequestAsync(new GetAvailableRoomsQuery(App.CurrentUserState.Center, user.Username));
+                foreach (var camera in cams)
                 {
-                    Id = camera.Id,
-                    RoomName = camera.Name,
-                    IsSelected = usersCams.Any(x => x.Id == camera.Id)
-                });
-            }
+                    Cameras.Add(new CameraViewModel(Mediator)
+                    {
+                        Id = camera.Id,
+                        RoomName = camera.Name,
+                        IsSelected = usersCams.Any(x => x.Id == camera.Id)
+                    });
+                }
 
-            // The filter must run after loading, otherwise FilteredCameras stays empty and nothing
-            // shows.
-            Filter();
-            DialogService.HideLoading();
-            IsBusy = false;
+                // The filter must run after loading, otherwise FilteredCameras stays empty and
+                // nothing shows.
+                Filter();
+            }
+            catch (Exception e)
+            {
+                App.Logger.LogException(e);
+            }
+            finally
+            {
+                DialogService.HideLoading();
+                IsBusy = false;
+            }
         }
 
         public ObservableRangeCollection<CameraViewModel> FilteredCameras
@@ -144,13 +154,13 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
         }
 
         /// <summary>
-        /// Matching is a case-insensitive substring test on the trimmed filter, so an empty filter
-        /// shows every named room. A room with a null name never matches.
+        /// Matching is a case-insensitive substring test on the trimmed filter, so an empty or null
+        /// filter shows every named room. A room with a null name never matches.
         /// </summary>
         private void Filter()
         {
             FilteredCameras.ReplaceRange(
-                Cameras.Where(x => x.RoomName?.ToLower().Contains(FilterText?.Trim().ToLower()) ?? false));
+                Cameras.Where(x => x.RoomName?.ToLower().Contains(FilterText?.Trim().ToLower() ?? string.Empty) ?? false));
         }
 
         /// <summary>
@@ -162,11 +172,22 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             if (!Cameras.Any(x => x.IsSelected))
                 return;
 
-            // CanSendRequest records today's date as soon as it returns true, so the daily slot is
-            // used even if the request then fails.
+            // CanSendRequest records today's date as soon as it returns true, so a request that
+            // then fails to send gives the daily slot back.
             if (supportRequestThrottleService.CanSendRequest(SupportRequestType.RoomRequest))
             {
-                await SubmitCameraRequest();
+                try
+                {
+                    await SubmitCameraRequest();
+                }
+                catch (Exception e)
+                {
+                    DialogService.HideLoading();
+                    IsBusy = false;
+                    supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
+                    App.Logger.LogException(e);
+                    return;
+                }
                 RequestSubmitted?.Invoke(this, null);
                 return;
             }

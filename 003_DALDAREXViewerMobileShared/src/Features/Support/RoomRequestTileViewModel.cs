@@ -32,8 +32,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             this.mediator = mediator;
             this.supportRequestThrottleService = supportRequestThrottleService;
             AvailableRooms = new ObservableCollection<AvailableRoomViewModel>();
-            // The lambda discards the returned task, so errors from DoneClicked are not observed
-            // by the command.
+            // The lambda discards the returned task; DoneClicked handles its own errors.
             RequestCameraAccessCommand = new Command(x => DoneClicked());
             // Room cells post selection changes through MessagingCenter, so the Done state can be
             // recomputed.
@@ -52,25 +51,34 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
 
             DialogService.ShowLoading("Loading Cameras");
 
-            var usersCams = App.CurrentUserState.Cameras.OrderBy(x => x.RoomName).ToList();
-            var user = await AccountService.GetAccountAsync();
-            var cams = await Mediator.RequestAsync(new GetAvailableRoomsQuery(App.CurrentUserState.Center, user.Username));
-            foreach (var camera in cams)
+            try
             {
-
-                // The id is converted to an int here, so a room id that is not numeric throws
-                // during loading.
-                AvailableRooms.Add(new AvailableRoomViewModel(mediator)
+                var usersCams = App.CurrentUserState.Cameras.OrderBy(x => x.RoomName).ToList();
+                var user = await AccountService.GetAccountAsync();
+                var cams = await Mediator.RequestAsync(new GetAvailableRoomsQuery(App.CurrentUserState.Center, user.Username));
+                foreach (var camera in cams)
                 {
-                    Id = Convert.ToInt32(camera.Id),
-                    RoomName = camera.Name,
-                    ThumbnailUrl = camera.ThumbnailUrl,
-                    IsSelected = usersCams.Any(x => x.Id == camera.Id)
-                });
-            }
 
-            DialogService.HideLoading();
-            IsBusy = false;
+                    // The id is converted to an int here, so a room id that is not numeric throws
+                    // during loading.
+                    AvailableRooms.Add(new AvailableRoomViewModel(mediator)
+                    {
+                        Id = Convert.ToInt32(camera.Id),
+                        RoomName = camera.Name,
+                        ThumbnailUrl = camera.ThumbnailUrl,
+                        IsSelected = usersCams.Any(x => x.Id == camera.Id)
+                    });
+                }
+            }
+            catch (Exception e)
+            {
+                App.Logger.LogException(e);
+            }
+            finally
+            {
+                DialogService.HideLoading();
+                IsBusy = false;
+            }
         }
 
         public string DoneText
@@ -118,11 +126,21 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             if (!AvailableRooms.Any(x => x.IsSelected))
                 return;
 
-            // Unlike support tickets, the room-request throttle is not reset here when sending
-            // fails.
+            // As with support tickets, the room-request throttle is reset when sending fails.
             if (supportRequestThrottleService.CanSendRequest(SupportRequestType.RoomRequest))
             {
-                await SubmitCameraRequest();
+                try
+                {
+                    await SubmitCameraRequest();
+                }
+                catch (Exception e)
+                {
+                    DialogService.HideLoading();
+                    IsBusy = false;
+                    supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
+                    App.Logger.LogException(e);
+                    return;
+                }
                 RequestAccessComplete?.Invoke(this, null);
                 return;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DALDAREX.Viewer.Mobile.Shared.PlatformServices;
 
 namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
@@ -37,19 +38,19 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             var state = storageService.GetByKey(reqType);
             if (string.IsNullOrEmpty(state))
             {
-                // The short date format follows the current culture, so parsing it below depends
-                // on the culture staying the same.
-                state = DateTime.Now.ToString("d");
+                // The short date is written and read in the invariant culture, so a change of the
+                // device's locale does not change how it parses.
+                state = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
                 storageService.Store(reqType, state);
                 return true;
             }
 
-            var storedDate = DateTime.Parse(state);
+            var storedDate = DateTime.Parse(state, CultureInfo.InvariantCulture);
             // Compares dates only, so a request at 23:59 allows another one at 00:00.
             var isNextDay = storedDate.Date < DateTime.Now.Date;
             if (isNextDay)
             {
-                state = DateTime.Now.ToString("d");
+                state = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
                 storageService.Store(reqType, state);
             }
             return isNextDay;
