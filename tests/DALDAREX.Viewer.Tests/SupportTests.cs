@@ -28,13 +28,15 @@ namespace DALDAREX.Viewer.Tests
 
             var run = session.Run(InSupport(
                 "tap Support Ticket", "tap Submit", "tap OK", "type Ticket Reason The Infants camera is dark.", "type Email jane", "tap Submit", "tap OK",
-                "type Email jane.doe@example.com", "tap Submit", "tap OK", "tap Support Ticket", "type Ticket Reason Still dark.", "tap Submit"));
+                "type Email jane.doe@example.com", "network off", "tap Submit", "tap OK", "tap OK", "network on", "tap Submit", "tap OK", "tap Support Ticket", "type Ticket Reason Still dark.", "tap Submit"));
 
             Assert.Contains("[Name: Jane Doe]", run.After("tap Support Ticket"));
             Assert.Contains("[Preschool: Sunny Days Preschool]", run.After("tap Support Ticket"));
             Assert.Contains("Ticket Reason should not be empty.", run.After("tap Submit"));
             Assert.Contains("Please enter a valid email address.", run.After("tap Submit", 1));
-            Assert.Contains("Your support ticket has been submitted successfully.", run.After("tap Submit", 2));
+            Assert.Contains("Your support ticket was not sent.", run.After("tap Submit", 2));
+            Assert.DoesNotContain("submitted successfully", run.After("tap Submit", 2));
+            Assert.Contains("Your support ticket has been submitted successfully.", run.After("tap Submit", 3));
             Assert.Contains("Already Submitted", run.Last);
             Assert.Equal("The Infants camera is dark.", session.Backend.SupportTickets.Single().TicketReason);
         }
@@ -55,13 +57,15 @@ namespace DALDAREX.Viewer.Tests
             await using var session = await PhoneSession.Start();
 
             var run = session.Run(InSupport(
-                "tap Room Request", "type Filter play", "wait 1", "tap Playground", "tap Done", "tap Awesome!",
+                "tap Room Request", "type Filter play", "wait 1", "tap Playground", "network off", "tap Done", "tap OK", "network on", "tap Done", "tap Awesome!",
                 "tap Room Request", "tap Infants", "tap Done"));
 
             Assert.Contains("Infants  (selected)", run.After("tap Room Request"));
             Assert.Contains("Playground\n", run.After("tap Room Request"));
             Assert.DoesNotContain("Infants", run.After("wait 1"));
-            Assert.Contains("Your Room Request is now being processed", run.After("tap Done"));
+            Assert.Contains("You are currently offline", run.After("tap Done"));
+            Assert.DoesNotContain("Your Room Request is now being processed", run.After("tap Done"));
+            Assert.Contains("Your Room Request is now being processed", run.After("tap Done", 1));
             Assert.Contains("Infants", run.After("tap Awesome!"));
             Assert.Contains("Already Submitted", run.Last);
             Assert.Equal("Infants, Toddlers, Pre-K, Playground", session.Backend.ViewingChangeRequests.Single().Classes);

@@ -16,13 +16,15 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Cameras {
 		}
 
 		/// <summary>
-		/// Sends the change request as a post and waits for it; no response data is read, so the
-		/// returned result never carries errors.
+		/// Sends the change request as a post and waits for it; no response data is read. The
+		/// result carries an error unless the post succeeded, e.g. when offline.
 		/// </summary>
 		public CommandResultBase Execute(ViewingChangeRequestCommand command) {
-			apiService.Post("email/viewing-change-request", command, () => { }).Wait();
+			var result = new CommandResultBase();
+			result.Errors.Add(new CommandError { ErrorMessage = "The room request was not sent." });
+			apiService.Post("email/viewing-change-request", command, () => result.Errors.Clear()).Wait();
 
-			return new CommandResultBase();
+			return result;
 		}
 	}
 }

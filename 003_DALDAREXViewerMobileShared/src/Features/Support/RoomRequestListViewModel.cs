@@ -176,18 +176,24 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             // then fails to send gives the daily slot back.
             if (supportRequestThrottleService.CanSendRequest(SupportRequestType.RoomRequest))
             {
+                var sent = false;
                 try
                 {
-                    await SubmitCameraRequest();
+                    sent = await SubmitCameraRequest();
                 }
                 catch (Exception e)
                 {
                     DialogService.HideLoading();
                     IsBusy = false;
-                    supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
                     App.Logger.LogException(e);
+                }
+
+                if (!sent)
+                {
+                    supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
                     return;
                 }
+
                 RequestSubmitted?.Invoke(this, null);
                 return;
             }
@@ -197,9 +203,9 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
 
         /// <summary>
         /// Sends all selected room names joined by ", ", e.g. "Toddlers, Pre-K", together with the
-        /// user's center and name.
+        /// user's center and name, and tells whether the request was sent.
         /// </summary>
-        private async Task SubmitCameraRequest()
+        private async Task<bool> SubmitCameraRequest()
         {
             DialogService.ShowLoading("Submitting Camera Request");
 
@@ -212,10 +218,11 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
                 Classes = selectedClasses
             };
 
-            await Mediator.ExecuteAsync(command);
+            var result = await Mediator.ExecuteAsync(command);
 
             DialogService.HideLoading();
             IsBusy = false;
+            return !result.HasErrors;
         }
     }
 }

@@ -129,18 +129,24 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             // As with support tickets, the room-request throttle is reset when sending fails.
             if (supportRequestThrottleService.CanSendRequest(SupportRequestType.RoomRequest))
             {
+                var sent = false;
                 try
                 {
-                    await SubmitCameraRequest();
+                    sent = await SubmitCameraRequest();
                 }
                 catch (Exception e)
                 {
                     DialogService.HideLoading();
                     IsBusy = false;
-                    supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
                     App.Logger.LogException(e);
+                }
+
+                if (!sent)
+                {
+                    supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
                     return;
                 }
+
                 RequestAccessComplete?.Invoke(this, null);
                 return;
             }
@@ -149,9 +155,10 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
         }
 
         /// <summary>
-        /// Sends the selected room names joined by ", " along with the user's center and name.
+        /// Sends the selected room names joined by ", " along with the user's center and name, and
+        /// tells whether the request was sent.
         /// </summary>
-        private async Task SubmitCameraRequest()
+        private async Task<bool> SubmitCameraRequest()
         {
             DialogService.ShowLoading("Submitting Camera Request");
 
@@ -164,10 +171,11 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
                 Classes = selectedClasses
             };
 
-            await Mediator.ExecuteAsync(command);
+            var result = await Mediator.ExecuteAsync(command);
 
             DialogService.HideLoading();
             IsBusy = false;
+            return !result.HasErrors;
         }
     }
 }

@@ -21,6 +21,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
         public CommandResultBase Execute(SubmitSupportTicketCommand command)
         {
             var response = new CommandResultBase<bool>();
+            response.Errors.Add(new CommandError { ErrorMessage = "Your support ticket was not sent." });
 
             // Wait() blocks the calling thread, so Execute returns only after the post has
             // completed.
@@ -35,7 +36,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
                  },
                  result =>
                  {
-                     // The response stays an empty result unless this callback runs.
+                     // The response stays an error unless this callback runs, e.g. when offline.
                      response = result.AsResult();
                  }).Wait();
             return response;
