@@ -129,19 +129,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             // As with support tickets, the room-request throttle is reset when sending fails.
             if (supportRequestThrottleService.CanSendRequest(SupportRequestType.RoomRequest))
             {
-                var sent = false;
-                try
-                {
-                    sent = await SubmitCameraRequest();
-                }
-                catch (Exception e)
-                {
-                    DialogService.HideLoading();
-                    IsBusy = false;
-                    App.Logger.LogException(e);
-                }
-
-                if (!sent)
+                if (!await SubmitCameraRequest())
                 {
                     supportRequestThrottleService.ResetThrottle(SupportRequestType.RoomRequest);
                     return;
@@ -162,20 +150,30 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
         {
             DialogService.ShowLoading("Submitting Camera Request");
 
-            var currentUser = App.CurrentUserState;
-            var selectedClasses = string.Join(", ", AvailableRooms.Where(x => x.IsSelected).Select(x => x.RoomName));
-            var command = new ViewingChangeRequestCommand
+            try
             {
-                CenterName = currentUser.Center,
-                FullName = currentUser.Name,
-                Classes = selectedClasses
-            };
+                var currentUser = App.CurrentUserState;
+                var selectedClasses = string.Join(", ", AvailableRooms.Where(x => x.IsSelected).Select(x => x.RoomName));
+                var command = new ViewingChangeRequestCommand
+                {
+                    CenterName = currentUser.Center,
+                    FullName = currentUser.Name,
+                    Classes = selectedClasses
+                };
 
-            var result = await Mediator.ExecuteAsync(command);
-
-            DialogService.HideLoading();
-            IsBusy = false;
-            return !result.HasErrors;
+                var result = await Mediator.ExecuteAsync(command);
+                return !result.HasErrors;
+            }
+            catch (Exception e)
+            {
+                App.Logger.LogException(e);
+                return false;
+            }
+            finally
+            {
+                DialogService.HideLoading();
+                IsBusy = false;
+            }
         }
     }
 }
