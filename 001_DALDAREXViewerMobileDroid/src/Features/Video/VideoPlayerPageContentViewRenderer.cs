@@ -17,7 +17,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using DALDAREX.Viewer.Common.Features.Cameras;
-using DALDAREX.Viewer.Common.Settings;
 using DALDAREX.Viewer.Mobile.Droid.Features.Cameras;
 using DALDAREX.Viewer.Mobile.Droid.HUD;
 using DALDAREX.Viewer.Mobile.Shared;
@@ -179,10 +178,10 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Video
 
             // Measure the root with exact sizes equal to the renderer's bounds, then lay it out at
             // the origin.
-            int width = MeasureSpec.MakeMeasureSpec((r - l), MeasureSpecMode.Exactly);
-            int height = MeasureSpec.MakeMeasureSpec((b - t), MeasureSpecMode.Exactly);
+            int widthSpec = MeasureSpec.MakeMeasureSpec((r - l), MeasureSpecMode.Exactly);
+            int heightSpec = MeasureSpec.MakeMeasureSpec((b - t), MeasureSpecMode.Exactly);
 
-            rootLayout.Measure(width, height);
+            rootLayout.Measure(widthSpec, heightSpec);
             rootLayout.Layout(0, 0, r - l, b - t);
         }
 
@@ -700,7 +699,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Video
         /// the placeholder image and starts the session timer. Any later pick replaces the current
         /// stream.
         /// </summary>
-        private void OnCameraSelected(object sender, Camera e)
+        private void OnCameraSelected(object sender, Camera camera)
         {
             // Stop background video
             if (selectedCamera == null)
@@ -710,7 +709,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Video
                 MessagingCenter.Send(Element, MessageCenterKeys.BeginCountingSessionTime);
             }
 
-            selectedCamera = e;
+            selectedCamera = camera;
 
             // Only start a polling loop when none is running. The task is not awaited, so it runs
             // alongside the stream setup below.

@@ -18,12 +18,12 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 		protected override View GetCellCore(Cell item, View convertView, ViewGroup parent, Android.Content.Context context)
 		{
 			var viewCell = (ViewCell)item;
-			var cell = convertView as ViewCellContainer;
+			var container = convertView as ViewCellContainer;
 
-			if (cell != null)
+			if (container != null)
 			{
-				cell.Update(viewCell);
-				return cell;
+				container.Update(viewCell);
+				return container;
 			}
 
 			var view = RendererFactory.GetRenderer(viewCell.View);
@@ -47,7 +47,6 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 
 			public void Update(ViewCell cell)
 			{
-				var child = GetChildAt(0);
 			}
 
 			/// <summary>

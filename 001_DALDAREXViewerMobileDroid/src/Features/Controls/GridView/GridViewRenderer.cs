@@ -13,7 +13,6 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Java.Lang;
-using System.Collections;
 
 [assembly: ExportRenderer(typeof(DALDAREX.Viewer.Mobile.Shared.Features.Controls.GridView), typeof(DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView.GridViewRenderer))]
 
@@ -108,7 +107,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 		{
 			// Maps the position to an item by enumerating ItemsSource, so any enumerable works, at
 			// a cost that grows with the position.
-			var item = ((IEnumerable)Element.ItemsSource).Cast<object>().ElementAt(e.Position);
+			var item = Element.ItemsSource.Cast<object>().ElementAt(e.Position);
 			Element.InvokeItemSelectedEvent(this, item);
 		}
 
@@ -173,7 +172,7 @@ namespace DALDAREX.Viewer.Mobile.Droid.Features.Controls.GridView
 		/// </summary>
 		public View GetCell(int position, View convertView, ViewGroup parent)
 		{
-			var item = ((IEnumerable)Element.ItemsSource).Cast<object>().ElementAt(position);
+			var item = Element.ItemsSource.Cast<object>().ElementAt(position);
 			var cell = Element.ItemTemplate.CreateContent() as RoomRequestViewCell;
 			cell.BindingContext = item;
 			cell.Bind();
