@@ -47,7 +47,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Authentication {
 			var pinPage = resolver.Resolve<PinPage>();
 			pinPage.SetIsSettingPin(e.CreationForUsername);
 			// Login finishes only after the PIN page reports a created PIN.
-			pinPage.PinCreated += (sender, e1) => {
+			pinPage.PinCreated += (sender, args) => {
 				e.CompletedAction.Invoke();
 			};
 

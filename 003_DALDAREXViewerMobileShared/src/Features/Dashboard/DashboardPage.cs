@@ -55,7 +55,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
 
             // Subscriptions are added on every appearance and removed on disappearing, so a hidden
             // page does not react to these messages.
-            MessagingCenter.Subscribe<VideoPlayerPageContentView>(this, MessageCenterKeys.BeginCountingSessionTime, (videoPlayerPage) => BeginSessionTimer());
+            MessagingCenter.Subscribe<VideoPlayerPageContentView>(this, MessageCenterKeys.BeginCountingSessionTime, (contentView) => BeginSessionTimer());
             MessagingCenter.Subscribe<RootPage>(this, MessageCenterKeys.AppResumed, (rootPage) => OnAppResumed());
             MessagingCenter.Subscribe<LogoutCommandHandler>(this, MessageCenterKeys.DoLogout, (x) => userLoggedOut = true);
 

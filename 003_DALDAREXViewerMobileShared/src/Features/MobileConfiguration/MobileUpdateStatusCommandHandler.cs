@@ -19,13 +19,13 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.MobileConfiguration
         /// </summary>
         public CommandResultBase<MobileUpdateStatusResult> Execute(MobileUpdateStatusCommand command)
         {
-            CommandResultBase<MobileUpdateStatusResult> statusBase = null;
+            CommandResultBase<MobileUpdateStatusResult> result = null;
             apiService.Post<CommandResultBase<MobileUpdateStatusResult>>("mobile-configuration/update-status", command.DeviceInfo, response =>
             {
-                statusBase = response;
+                result = response;
             }).Wait();
 
-            return statusBase;
+            return result;
         }
     }
 }

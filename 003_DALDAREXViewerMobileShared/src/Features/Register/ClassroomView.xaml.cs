@@ -19,7 +19,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
             BindingContext = viewModel;
         }
 
-        public static readonly BindableProperty ClassroomNameProperty =
+        public static readonly BindableProperty RoomNameProperty =
             BindableProperty.Create(nameof(RoomName), typeof(string), typeof(ClassroomView), string.Empty, defaultBindingMode: BindingMode.TwoWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((ClassroomView)bindable).RoomName = (string)newValue);
 
@@ -34,7 +34,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
             get { return viewModel.RoomName; }
             set
             {
-                SetValue(ClassroomNameProperty, value);
+                SetValue(RoomNameProperty, value);
                 viewModel.RoomName = value;
             }
         }

@@ -26,7 +26,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
             await viewModel.OnAppearing();
         }
 
-        async void vr(object sender, EventArgs e)
+        async void HandleCancelClicked(object sender, EventArgs e)
         {
             await Navigation.PopAsync();
         }

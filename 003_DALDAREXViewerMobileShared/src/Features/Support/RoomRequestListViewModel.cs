@@ -40,7 +40,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             this.supportRequestThrottleService = supportRequestThrottleService;
             filteredCameras = new ObservableRangeCollection<CameraViewModel>();
             cameras = new ObservableCollection<CameraViewModel>();
-            CompleteRegistrationCommand = new Command(async () => await DoneClicked());
+            DoneCommand = new Command(async () => await DoneClicked());
             FilterCommand = new Command(Filter);
 
             // Camera cells report selection changes through MessagingCenter, so the Done button
@@ -48,7 +48,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             MessagingCenter.Subscribe<CameraViewModel, CameraViewModel>(this, MessageCenterKeys.CameraSelectionChanged, (sender, selectedCamera) => CameraSelectionChanged(selectedCamera));
         }
 
-        public Command CompleteRegistrationCommand { get; }
+        public Command DoneCommand { get; }
         public Command FilterCommand { get; }
 
         public string FilterText

@@ -23,35 +23,35 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
         /// </summary>
         public bool CanSendRequest(SupportRequestType supportRequestType)
         {
-            string reqType = string.Empty;
+            string storageKey = string.Empty;
 
             switch (supportRequestType)
             {
                 case SupportRequestType.SupportTicket:
-                    reqType = "LastSupportTicketSubmission";
+                    storageKey = StorageKeys.LastSupportTicketSubmission;
                     break;
                 case SupportRequestType.RoomRequest:
-                    reqType = "LastRoomRequestSubmission";
+                    storageKey = StorageKeys.LastRoomRequestSubmission;
                     break;
             }
 
-            var state = storageService.GetByKey(reqType);
-            if (string.IsNullOrEmpty(state))
+            var submissionDate = storageService.GetByKey(storageKey);
+            if (string.IsNullOrEmpty(submissionDate))
             {
                 // The short date is written and read in the invariant culture, so a change of the
                 // device's locale does not change how it parses.
-                state = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
-                storageService.Store(reqType, state);
+                submissionDate = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
+                storageService.Store(storageKey, submissionDate);
                 return true;
             }
 
-            var storedDate = DateTime.Parse(state, CultureInfo.InvariantCulture);
+            var storedDate = DateTime.Parse(submissionDate, CultureInfo.InvariantCulture);
             // Compares dates only, so a request at 23:59 allows another one at 00:00.
             var isNextDay = storedDate.Date < DateTime.Now.Date;
             if (isNextDay)
             {
-                state = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
-                storageService.Store(reqType, state);
+                submissionDate = DateTime.Now.ToString("d", CultureInfo.InvariantCulture);
+                storageService.Store(storageKey, submissionDate);
             }
             return isNextDay;
         }
@@ -61,19 +61,19 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
         /// </summary>
         public void ResetThrottle(SupportRequestType supportRequestType)
         {
-            string reqType = string.Empty;
+            string storageKey = string.Empty;
 
             switch (supportRequestType)
             {
                 case SupportRequestType.SupportTicket:
-                    reqType = "LastSupportTicketSubmission";
+                    storageKey = StorageKeys.LastSupportTicketSubmission;
                     break;
                 case SupportRequestType.RoomRequest:
-                    reqType = "LastRoomRequestSubmission";
+                    storageKey = StorageKeys.LastRoomRequestSubmission;
                     break;
             }
 
-            storageService.Delete(reqType);
+            storageService.Delete(storageKey);
         }
     }
 }

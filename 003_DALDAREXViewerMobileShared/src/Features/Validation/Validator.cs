@@ -72,8 +72,8 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Validation
         {
             var propertyName = GetPropertyName(property.Body);
             var function = property.Compile();
-            var p = function(instance);
-            if (p == null)
+            var value = function(instance);
+            if (value == null)
             {
                 AddError($"Please select a {propertyName}.");
                 return;
@@ -84,8 +84,8 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Validation
         {
             var propertyName = GetPropertyName(property.Body);
             var function = property.Compile();
-            var p = function(instance);
-            if (string.IsNullOrEmpty(p))
+            var value = function(instance);
+            if (string.IsNullOrEmpty(value))
             {
                 AddError($"{propertyName} should not be empty.");
                 return;
@@ -128,10 +128,10 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Validation
             // Throws if T has no property with that name, for example when the expression points
             // at a field.
             var viewModelProperty = type.GetRuntimeProperty(propertyName);
-            var fn = viewModelProperty.GetCustomAttribute<FriendlyNameAttribute>();
-            if (fn != null)
+            var friendlyNameAttribute = viewModelProperty.GetCustomAttribute<FriendlyNameAttribute>();
+            if (friendlyNameAttribute != null)
             {
-                propertyName = fn.FriendlyName;
+                propertyName = friendlyNameAttribute.FriendlyName;
             }
             else
             {
