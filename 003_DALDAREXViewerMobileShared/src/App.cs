@@ -134,8 +134,7 @@ public class App : Application
             CenterName = App.CurrentUserState.Center,
         };
 
-        var logOut = new DALDAREX.Viewer.Mobile.Shared.Features.Authentication.LogoutCommand();
-        await mediator.ExecuteAsync(logOut);
+        await mediator.ExecuteAsync(new LogoutCommand());
         App.RootPage.CheckStatus();
 
         await mediator.ExecuteAsync(sendScreenshotNotification);
@@ -199,7 +198,7 @@ public class App : Application
     {
         // While biometrics are in use on iOS, sleep is ignored, keeping the cached session and
         // background time.
-        if (IsUsingBiometrics && Device.RuntimePlatform == "iOS")
+        if (IsUsingBiometrics && Device.RuntimePlatform == Device.iOS)
         {
             return;
         }
@@ -217,7 +216,7 @@ public class App : Application
     {
         // Consumes the flag set for biometrics, so only this one resume skips the PIN reset and
         // status check.
-        if (IsUsingBiometrics && Device.RuntimePlatform == "iOS")
+        if (IsUsingBiometrics && Device.RuntimePlatform == Device.iOS)
         {
             IsUsingBiometrics = false;
             return;

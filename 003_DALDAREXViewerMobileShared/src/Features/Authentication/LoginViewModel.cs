@@ -92,7 +92,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Authentication {
 
 			// The preference is stored before the branch, so it is kept even if PIN creation is
 			// abandoned.
-			storageService.Store("RememberMe", RememberMe.ToString());
+			storageService.Store(StorageKeys.RememberMe, RememberMe.ToString());
 
 			// A PIN is needed only when RememberMe is on and this username has no stored PIN yet.
 			if(!RememberMe || !String.IsNullOrEmpty(storageService.GetByKey(StorageKeys.GetPinKey(Username)))) {

@@ -27,8 +27,8 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Authentication
 			var account = AccountService.GetAccount();
 
 			storageService.Delete(StorageKeys.GetPinKey(account.Username));
-			storageService.Delete("RememberMe");
-			storageService.Delete("CurrentUser");
+			storageService.Delete(StorageKeys.RememberMe);
+			storageService.Delete(StorageKeys.CurrentUser);
 
 			AccountService.DeleteAccount();
 

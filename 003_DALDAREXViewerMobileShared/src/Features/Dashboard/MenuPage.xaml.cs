@@ -73,10 +73,10 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
             BackgroundColor = Colors.Purple;
 			
             // Platform-specific padding allows for the different top inset on each platform.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 rootLayout.Padding = new Thickness(20, 25, 20, 20);
-            } else if (Device.RuntimePlatform == "Android")
+            } else if (Device.RuntimePlatform == Device.Android)
             {
                 rootLayout.Padding = new Thickness(20, 0, 20, 10);
             }
@@ -129,8 +129,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
             if (App.CurrentUserState != null)
             {
                 lblBioAuth.Text = "Use " + AppSettings.BiometricName + "?";
-                var userState = App.CurrentUserState;
-                swEnableBioAuth.IsToggled = userState.IsBiometricAuthEnabled;
+                swEnableBioAuth.IsToggled = App.CurrentUserState.IsBiometricAuthEnabled;
             }
 
             // The biometric settings are shown only when available; they are never hidden again
@@ -209,7 +208,6 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Dashboard
         /// </summary>
         void HandleBioAuthEnabled(object sender, ToggledEventArgs e)
         {
-            var isToggled = (Switch)sender;
             var state = App.CurrentUserState;
             state.IsBiometricAuthEnabled = swEnableBioAuth.IsToggled;
             App.SaveCurrentUserState(state);

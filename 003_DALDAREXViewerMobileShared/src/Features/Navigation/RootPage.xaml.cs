@@ -56,9 +56,8 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Navigation
 
             var loginStatus = await mediator.ExecuteAsync(new GetLoginStatusCommand());
             var timeoutReached = AuthenticationTimeoutReached();
-            var rememberMe = false;
             // A missing or unparsable value leaves false, which means logout.
-            Boolean.TryParse(this.storageService.GetByKey("RememberMe"), out rememberMe);
+            bool.TryParse(this.storageService.GetByKey(StorageKeys.RememberMe), out var rememberMe);
 
             // If the status hasnt changed, do nothing unless logged in, the pin page isnt displayed and the timeout was reached.
             if (loginStatus.Result == CurrentLoginStatus)

@@ -171,7 +171,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
                 // The Id is looked up before the label is stored. If no territory has this exact
                 // label, TerritoryId becomes null and the State check fails. If several
                 // territories share the label, SingleOrDefault throws.
-                TerritoryId = territories?.Cast<OptionItem<int>>().SingleOrDefault(x => x.Label == value)?.Value;
+                TerritoryId = territories?.SingleOrDefault(x => x.Label == value)?.Value;
                 this.territory = value.ConvertNullToEmptyString();
                 this.OnPropertyChanged(nameof(this.Territory));
             }
@@ -277,7 +277,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
             if (territories != null && !Territories.Any())
             {
                 Territories.AddRange(
-                    territories.Cast<OptionItem<int>>().Select(x => x.Label));
+                    territories.Select(x => x.Label));
             }
         }
 
@@ -343,7 +343,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
             // picker would show the previous country's entries.
             await LoadTerritories(Country);
             // The previously selected Territory and TerritoryId are not cleared here.
-            Territories.ReplaceRange(territories.Cast<OptionItem<int>>().Select(x => x.Label));
+            Territories.ReplaceRange(territories.Select(x => x.Label));
                 
             // The comparison ignores case, so "us" also selects the numeric keyboard.
             if (string.Equals(Country, "US", StringComparison.InvariantCultureIgnoreCase))

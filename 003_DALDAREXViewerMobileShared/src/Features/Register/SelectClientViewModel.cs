@@ -111,9 +111,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Register
 		{
 			// The cached App.AllClients list is used when present, so the query runs only when no
 			// cache exists.
-			var clients = App.AllClients ?? await this.Mediator.RequestAsync(new GetClientsQuery());
-
-			this.allClients = clients;
+			this.allClients = App.AllClients ?? await this.Mediator.RequestAsync(new GetClientsQuery());
 		}
 
 		private void PerformSearch()

@@ -8,7 +8,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
     public partial class SupportTicketPage : ContentPage
     {
         private readonly SupportTicketViewModel viewModel;
-        private readonly DALDAREX.Viewer.Mobile.Shared.Features.Controls.StyledAlertView alertView;
+        private readonly StyledAlertView alertView;
 
         public SupportTicketPage(SupportTicketViewModel viewModel)
         {
@@ -18,7 +18,7 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
 
             // Content is only set by InitializeComponent, so the alert view must be created after
             // that call or it would get no content to attach to.
-            alertView = new DALDAREX.Viewer.Mobile.Shared.Features.Controls.StyledAlertView(Content);
+            alertView = new StyledAlertView(Content);
         }
 
         protected override void OnAppearing()

@@ -85,14 +85,14 @@ namespace DALDAREX.Viewer.Mobile.Shared.Features.Support
             // Change the button height
             if (Device.RuntimePlatform == Device.Android && App.ScreenHeight > 650)
             {
-                var fontSize = this.btnFAQ.HeightRequest = this.btnSupportTicket.HeightRequest = this.btnLiveChat.HeightRequest = this.btnRoomRequest.HeightRequest = 120;
+                this.btnFAQ.HeightRequest = this.btnSupportTicket.HeightRequest = this.btnLiveChat.HeightRequest = this.btnRoomRequest.HeightRequest = 120;
             }
 
             // This runs after the Android check. On a narrow screen that is also taller than 650,
             // the 60 height overrides the earlier 120.
             if (App.ScreenWidth <= 320)
             {
-                var fontSize = this.btnFAQ.HeightRequest = this.btnSupportTicket.HeightRequest = this.btnLiveChat.HeightRequest = this.btnRoomRequest.HeightRequest = 60;
+                this.btnFAQ.HeightRequest = this.btnSupportTicket.HeightRequest = this.btnLiveChat.HeightRequest = this.btnRoomRequest.HeightRequest = 60;
             }
         }
 
